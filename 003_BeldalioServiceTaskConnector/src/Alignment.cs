@@ -31,7 +31,7 @@ namespace Beldalio.Service.TaskConnector
         /// <returns>List of pair containing (station and Point).</returns>
         public List<KeyValuePair<double, Point>> GetHorizontalGeometry(Alignment.CalcOption option, double optionValue)
         {
-            return this.GetPolyline(option, optionValue, GetAlignmentPolylineCommand.GeomertryResultType.HORIZONTAL);
+            return this.GetPolyline(option, optionValue, GetAlignmentPolylineCommand.GeomertryResultType.HorizontalGeomerty);
         }
 
         /// <summary>
@@ -42,7 +42,7 @@ namespace Beldalio.Service.TaskConnector
         /// <returns>List of pair containing (station and Point).</returns>
         public List<KeyValuePair<double, Point>> GetVerticalGeometry(Alignment.CalcOption option, double optionValue)
         {
-            return this.GetPolyline(option, optionValue, GetAlignmentPolylineCommand.GeomertryResultType.VERTICAL);
+            return this.GetPolyline(option, optionValue, GetAlignmentPolylineCommand.GeomertryResultType.VerticalGeometry);
         }
 
         /// <summary>
@@ -54,7 +54,7 @@ namespace Beldalio.Service.TaskConnector
         /// <returns>List of pair containing (station and Point).</returns>
         public List<KeyValuePair<double, Point>> GetFullGeometry(Alignment.CalcOption option, double optionValue)
         {
-            return this.GetPolyline(option, optionValue, GetAlignmentPolylineCommand.GeomertryResultType.FULL);
+            return this.GetPolyline(option, optionValue, GetAlignmentPolylineCommand.GeomertryResultType.FullGeomertry);
         }
 
         /// <summary>

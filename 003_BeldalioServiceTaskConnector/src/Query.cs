@@ -70,7 +70,7 @@ namespace Beldalio.Service.TaskConnector
                     // Only the type and version parts of the decoded ID are used; the feature's Id
                     // comes from ObjectId.
                     DCM_NDAPI.DecodeFeatureId(featureinfo.EncodedObjectId, ref num2, ref num1, ref num3);
-                    feature.Id = featureinfo.ObjectId;
+                    feature.Id = (int)featureinfo.ObjectId;
                     feature.TypeId = num2;
                     feature.VersionId = num3;
                     feature.Geometry = featureinfo.Geom;

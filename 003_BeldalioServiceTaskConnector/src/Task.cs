@@ -108,7 +108,7 @@ namespace Beldalio.Service.TaskConnector
 
         public long ID { get { return m_taskType.ID; } }
 
-        public TypeOfTask TaskType { get { return m_taskType.Type; } }
+        public TypeOfTask TaskType { get { return (TypeOfTask)m_taskType.Type; } }
 
         public DateTime Time { get { return m_taskType.Time; } }
 
@@ -1140,7 +1140,7 @@ namespace Beldalio.Service.TaskConnector
 
             if (nErrorCode == 0)
             {
-                session.FeatureList.Add(externalId.ToString(), feature);
+                session.FeatureList[externalId.ToString()] = feature;
             }
             else
             {
@@ -1374,10 +1374,10 @@ namespace Beldalio.Service.TaskConnector
             cmd.RightSectionWidth = options.RightSectionWidth;
             cmd.Step = options.Step;
             cmd.Offset = options.Offset;
-            cmd.Method = options.Method;
+            cmd.Method = (GetSectionCommand.OperatingMethod)options.Method;
             cmd.IgnoreIllustrationObjects = options.IgnoreIllustrationObjects;
-            cmd.SectionComputationMode = options.ComputationMode;
-            cmd.ComposedSectionFlags = options.ComposedSection;
+            cmd.SectionComputationMode = (GetSectionCommand.ComputationMode)options.ComputationMode;
+            cmd.ComposedSectionFlags = (GetSectionCommand.ComposedSection)options.ComposedSection;
             cmd.TaskGUID = GUID;
 
             // A null or empty element list leaves the base line empty, so the command works
@@ -1426,10 +1426,10 @@ namespace Beldalio.Service.TaskConnector
             cmd.RightSectionWidth = options.RightSectionWidth;
             cmd.Step = options.Step;
             cmd.Offset = options.Offset;
-            cmd.Method = options.Method;
+            cmd.Method = (GetSectionCommand.OperatingMethod)options.Method;
             cmd.IgnoreIllustrationObjects = options.IgnoreIllustrationObjects;
-            cmd.SectionComputationMode = options.ComputationMode;
-            cmd.ComposedSectionFlags = options.ComposedSection;
+            cmd.SectionComputationMode = (GetSectionCommand.ComputationMode)options.ComputationMode;
+            cmd.ComposedSectionFlags = (GetSectionCommand.ComposedSection)options.ComposedSection;
             cmd.TaskGUID = GUID;
 
             // A null or empty element list leaves the base line empty, as in GetSection.

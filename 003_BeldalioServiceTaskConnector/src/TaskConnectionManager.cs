@@ -103,7 +103,7 @@ namespace Beldalio.Service.TaskConnector {
         }
 
         internal static TaskType GetTaskTypeWithObjectIdAsResult(int featureId, DCM_NDAPI.TaskCategories category) {
-            TaskType taskType = new TaskType(TaskType.TaskType_Type.GeneralDesign);
+            TaskType taskType = new TaskType(TaskType.TaskType_Type.COMPOSED);
 
             int errorCode = DCM_NDAPI.Instance.GetTaskWithObjectIdAsResult(featureId, ref taskType, category);
             if (errorCode == 0)

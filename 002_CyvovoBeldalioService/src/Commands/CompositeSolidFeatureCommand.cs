@@ -41,8 +41,8 @@ namespace Cyvovo.Beldalio.Service.Commands
         }
 
         /// <summary>
-        /// Wire order: base header, Mode, task GUID string, ObjectId, counted key/value attributes,
-        /// counted solid IDs, then the embedded result.
+        /// Wire order: base header, Mode, task GUID string, ObjectId, UpdateMode, counted key/value
+        /// attributes, counted solid IDs, then the embedded result.
         /// </summary>
         public override void Encode(BinaryStream stream)
         {
@@ -50,6 +50,7 @@ namespace Cyvovo.Beldalio.Service.Commands
             stream.Write(Mode);
             stream.Write(TaskGUID.ToString());
             stream.Write(ObjectId);
+            stream.Write(UpdateMode);
             stream.Write(Attributes.Count);
             foreach (KeyValuePair<string, string> it in Attributes)
             {

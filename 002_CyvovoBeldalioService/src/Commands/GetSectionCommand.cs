@@ -155,11 +155,23 @@ namespace Cyvovo.Beldalio.Service.Commands
         private ComputationMode m_computationMode = ComputationMode.SingleComputation;
         private Guid m_taskGuid = Guid.Empty;
 
-        private readonly GetSectionCommandResult m_result = new GetSectionCommandResult();
+        private readonly GetSectionCommandResult m_result;
 
         private bool m_ignoreIllustrationObjects = false;
 
         #endregion
+
+        public GetSectionCommand() : this(new GetSectionCommandResult())
+        {
+        }
+
+        /// <summary>
+        /// Lets a command of the same form carry a result of its own type.
+        /// </summary>
+        protected GetSectionCommand(GetSectionCommandResult result)
+        {
+            m_result = result;
+        }
 
         public override void Invoke(ICommandInvokerStrategy invokerStrategy)
         {

@@ -7,19 +7,11 @@ namespace Cyvovo.Beldalio.Service.Commands
     /// </summary>
     public class GetTaskInfoCommand : BeldalioCommandBase
     {
-        /// <summary>
-        /// Encode writes the result's id, name and description itself but omits its error code.
-        /// Decode hands off to m_result.Decode, which also reads an error code, so the two sides do
-        /// not carry the same fields.
-        /// </summary>
         public override void Encode(BinaryStream stream)
         {
             base.Encode(stream);
             stream.Write(this.TaskId);
-
-            stream.Write(this.m_result.TaskId);
-            stream.Write(this.m_result.TaskName);
-            stream.Write(this.m_result.Description);
+            m_result.Encode(stream);
         }
 
         public override void Decode(BinaryStream stream)

@@ -41,9 +41,8 @@ namespace Cyvovo.Beldalio.Service.Commands
             base.Encode(stream);
             // The object id is an int and goes before the tag.
             stream.Write(ObjectId);
-            // The result is not written here, yet Decode reads one after the tag, so the two sides
-            // are not symmetric.
             stream.Write(TAG);
+            m_result.Encode(stream);
         }
 
         /// <summary>
@@ -61,8 +60,6 @@ namespace Cyvovo.Beldalio.Service.Commands
             string tmpGuidStr;
             stream.Read(out tmpGuidStr);
             TAG = tmpGuidStr;
-            // Reads a result even though Encode writes none; the stream from the other end must
-            // contain it.
             m_result.Decode(stream);
         }
 

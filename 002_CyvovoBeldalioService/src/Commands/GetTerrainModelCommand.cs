@@ -5,8 +5,8 @@ using System.ServiceModel;
 namespace Cyvovo.Beldalio.Service.Commands
 {
     /// <summary>
-    /// Command that asks for the terrain model. The result carries the path, and the command itself
-    /// adds nothing to the stream.
+    /// Command that asks for the terrain model. The result carries the path; the command itself
+    /// adds only a reserved uint 0 after the header.
     /// </summary>
     public class GetTerrainModelCommand : BeldalioCommandBase
     {
@@ -36,12 +36,11 @@ namespace Cyvovo.Beldalio.Service.Commands
         public override void Encode(BinaryStream stream)
         {
             base.Encode(stream);
+            stream.Write((uint)0);
         }
 
         public override void Decode(BinaryStream stream)
         {
-            // Decode reads one more UInt32 than Encode writes. A stream written by this class's
-            // Encode alone will not line up with this Decode.
             base.Decode(stream);
 
             UInt32 reserved;

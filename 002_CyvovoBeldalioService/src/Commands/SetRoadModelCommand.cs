@@ -3,7 +3,7 @@ using Cyvovo.Beldalio.Service.Streaming;
 namespace Cyvovo.Beldalio.Service.Commands
 {
 	/// <summary>
-	/// Sets the road model path. Encode and Decode here do not have the same field layout.
+	/// Sets the road model path. A reserved uint 0 goes before the path.
 	/// </summary>
 	public class SetRoadModelCommand : BeldalioCommandBase
 	{
@@ -35,6 +35,7 @@ namespace Cyvovo.Beldalio.Service.Commands
 		public override void Encode(BinaryStream stream)
 		{
 			base.Encode(stream);
+			stream.Write((uint)0);
 			stream.Write(m_RoadModelPath);
 		}
 

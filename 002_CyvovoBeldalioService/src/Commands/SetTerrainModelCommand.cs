@@ -3,7 +3,7 @@ using Cyvovo.Beldalio.Service.Streaming;
 namespace Cyvovo.Beldalio.Service.Commands
 {
 	/// <summary>
-	/// Sets the terrain model path. It has the same uneven layout as the road model command.
+	/// Sets the terrain model path. A reserved uint 0 goes before the path, as in the road model command.
 	/// </summary>
 	public class SetTerrainModelCommand : BeldalioCommandBase
 	{
@@ -35,6 +35,7 @@ namespace Cyvovo.Beldalio.Service.Commands
 		public override void Encode(BinaryStream stream)
 		{
 			base.Encode(stream);
+			stream.Write((uint)0);
 			stream.Write(m_TerrainModelPath);
 		}
 

@@ -128,8 +128,7 @@ namespace Cyvovo.Beldalio.Service.Commands
             stream.Read(out updateMode);
             UpdateMode = updateMode;
 
-            // This string is read and discarded. Encode writes no matching string at this
-            // position.
+            // This string is read and discarded; Encode writes it empty.
             stream.Read(out name);
 
             int alignmentType;
@@ -177,6 +176,7 @@ namespace Cyvovo.Beldalio.Service.Commands
 
             stream.Write(UseVerticalPI);
             stream.Write(UpdateMode);
+            stream.Write(string.Empty);
             stream.Write(AlignmentType);
             // The result is appended so the reply can carry its ErrorCode back in the same
             // message.

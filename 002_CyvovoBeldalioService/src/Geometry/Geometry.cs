@@ -229,8 +229,8 @@ namespace Cyvovo.Beldalio.Service.Geometry
 				case GeometryType.NurbsCurve: return new NDAPI_NurbsCurve();
 				case GeometryType.NurbsSurface: return new NDAPI_NurbsSurface();
 				case GeometryType.Conic: return new NDAPI_Conic();
-				case GeometryType.ParametricExtrusionSolid:
-				case GeometryType.ParametricSweepSolid: //not support yet!!!!
+				case GeometryType.ParametricExtrusionSolid: return new NDAPI_ParametricExtrusionSolid();
+				case GeometryType.ParametricSweepSolid: return new NDAPI_ParametricSweepSolid();
 				default:
 					return null;
 			}

@@ -27,7 +27,7 @@ namespace Cyvovo.Beldalio.Service.Geometry
         public NDAPI_Polyline VerticalCurve;
 
         public NDAPI_AlignmentDesignCurve()
-            : base((uint)GeometryType.NDAPI_ALIGNMENT_DESIGN_CURVE)
+            : base((uint)GeometryType.AlignmentDesignCurve)
         {
         }
 

@@ -17,7 +17,7 @@ namespace Cyvovo.Beldalio.Service.Geometry
         public NDAPI_Point MinorAxis;
 
         public NDAPI_Conic () : 
-             base((uint)GeometryType.NDAPI_CONIC)
+             base((uint)GeometryType.Conic)
         {}
 
 

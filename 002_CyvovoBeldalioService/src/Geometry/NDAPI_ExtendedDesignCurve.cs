@@ -8,7 +8,7 @@ namespace Cyvovo.Beldalio.Service.Geometry
         public List<VerticalAlignmentElement> VerticalElements;
 
         public NDAPI_ExtendedDesignCurve() :
-             base((uint)GeometryType.NDAPI_EXTENDED_DESIGN_CURVE)
+             base((uint)GeometryType.ExtendedDesignCurve)
         {}
 
         public override void Encode(BinaryStream stream)

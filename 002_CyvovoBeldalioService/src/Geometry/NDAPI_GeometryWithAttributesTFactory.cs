@@ -75,12 +75,12 @@ namespace Cyvovo.Beldalio.Service.Geometry
                     return new NDAPI_GeometryWithAttributesT<NDAPI_NurbsSurface>();
 				case GeometryType.Conic:
                     return new NDAPI_GeometryWithAttributesT<NDAPI_Conic>();
-				// These types have codes but no wrapper, so they fall through to null like unknown
-				// codes do.
 				case GeometryType.Arc3P:
+                    return new NDAPI_GeometryWithAttributesT<NDAPI_Arc3P>();
 				case GeometryType.CompositeCurve:
+                    return new NDAPI_GeometryWithAttributesT<NDAPI_CompositeCurve>();
 				case GeometryType.AlignmentDesignCurve:
-					break;
+                    return new NDAPI_GeometryWithAttributesT<NDAPI_AlignmentDesignCurve>();
 				default:
 					break;
 			}
