@@ -126,8 +126,9 @@ namespace Cyvovo.Beldalio.Service.Client
         // work.
         m_client = new TcpClient(addr.AddressFamily);
        
-        m_client.SendTimeout = m_writeTimeout;
-        m_client.ReceiveTimeout = m_readTimeout;
+        // Set on the socket, which reads -1 as no timeout on every platform.
+        m_client.Client.SendTimeout = m_writeTimeout;
+        m_client.Client.ReceiveTimeout = m_readTimeout;
         // 1048576 bytes is 1 MiB, sized for large serialized command payloads.
         m_client.SendBufferSize = 1048576;
         m_client.ReceiveBufferSize = 1048576;
