@@ -234,8 +234,12 @@ namespace BeldalioServer
         {
             GetQuantitiesCommandResult result = (GetQuantitiesCommandResult)command.Result;
             LocationQuery box = command.Mode == GetQuantitiesCommand.MODE_LOCATION ? command.Location : null;
-            result.Quantities = AllFeatures.Where(f => command.FeatureIds.Contains(f.EncodedId))
-                .Select(f => Shapes.Quantities(f.EncodedId, f.Geometry, box)).ToList();
+            // Features are named by the id part of the encoded ids, which the client may hold
+            // without its type and version.
+            result.Quantities = command.FeatureIds
+                .Select(id => new { id, feature = AllFeatures.FirstOrDefault(f => f.Id == int.Parse(id.Split(':')[1], CultureInfo.InvariantCulture)) })
+                .Where(x => x.feature != null)
+                .Select(x => Shapes.Quantities(x.id, x.feature.Geometry, box)).ToList();
             result.ErrorCode = 0;
         }
 

@@ -71,6 +71,7 @@ namespace BeldalioServer
                 while (true)
                 {
                     Socket client = m_listener.AcceptSocket();
+                    client.NoDelay = true;
                     lock (m_clients)
                         m_clients.Add(client);
                     new Thread(() => Serve(client)) { IsBackground = true }.Start();
