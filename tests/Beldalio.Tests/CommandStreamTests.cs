@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Cyvovo.Beldalio.Service.Commands;
+using Cyvovo.Beldalio.Service.Geometry;
 using Cyvovo.Beldalio.Service.Streaming;
 using Xunit;
 
@@ -22,13 +23,33 @@ namespace Beldalio.Tests
         [MemberData(nameof(CommandTypes))]
         public void CommandAndResultReadWhatTheyWrite(string name)
         {
+            ICommand command = NewCommand(name);
+            AssertRoundTrip(command, () => (ICommand)Activator.CreateInstance(command.GetType()));
+            AssertRoundTrip(command.Result, () => (ICommandResult)Activator.CreateInstance(command.Result.GetType()));
+        }
+
+        [Fact]
+        public void EveryGeometryKindIsReadBack()
+        {
+            AssertRoundTrip(new FeatureCommand { SpatialAttribute = new NDAPI_ParametricExtrusionSolid() }, () => new FeatureCommand());
+            AssertRoundTrip(new FeatureCommand { SpatialAttribute = new NDAPI_ParametricSweepSolid() }, () => new FeatureCommand());
+            NDAPI_CompositeGeometryWithAttributes geometries = new NDAPI_CompositeGeometryWithAttributes();
+            geometries.Geometries.Add(new NDAPI_GeometryWithAttributesT<NDAPI_Arc3P>(new NDAPI_Arc3P(), new List<KeyValuePair<string, string>>()));
+            geometries.Geometries.Add(new NDAPI_GeometryWithAttributesT<NDAPI_CompositeCurve>(new NDAPI_CompositeCurve(), new List<KeyValuePair<string, string>>()));
+            geometries.Geometries.Add(new NDAPI_GeometryWithAttributesT<NDAPI_AlignmentDesignCurve>(new NDAPI_AlignmentDesignCurve(), new List<KeyValuePair<string, string>>()));
+            AssertRoundTrip(new CreateFeaturesWithMultipleGeometriesCommand { Geometries = geometries }, () => new CreateFeaturesWithMultipleGeometriesCommand());
+        }
+
+        /// <summary>
+        /// A command as a caller builds it: what it writes with no null check is set.
+        /// </summary>
+        public static ICommand NewCommand(string name)
+        {
             Type type = typeof(ICommand).Assembly.GetTypes().Single(t => t.Name == name);
             ICommand command = (ICommand)Activator.CreateInstance(type);
-            // A caller sets what the command writes with no null check.
             foreach (var property in type.GetProperties().Where(p => p.CanWrite && p.GetValue(command) == null && p.PropertyType.GetConstructor(Type.EmptyTypes) != null))
                 property.SetValue(command, Activator.CreateInstance(property.PropertyType));
-            AssertRoundTrip(command, () => (ICommand)Activator.CreateInstance(type));
-            AssertRoundTrip(command.Result, () => (ICommandResult)Activator.CreateInstance(command.Result.GetType()));
+            return command;
         }
 
         private static void AssertRoundTrip(IStreaming value, Func<IStreaming> create)
