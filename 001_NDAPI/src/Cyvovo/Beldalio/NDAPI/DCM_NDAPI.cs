@@ -370,7 +370,7 @@ namespace Cyvovo.Beldalio.NDAPI
         public int GetTaskQueryObjectIDs(string taskId, string queryName, out List<string> ids)
         {
             GetQueryObjectIdsCommandResult result;
-            int code = GetQueryIds(TaskGuid(taskId), queryName, out result);
+            int code = GetQueryIds(TaskGuid(taskId), queryName, -1, out result);
             ids = result.ObjectIdList;
             return code;
         }
@@ -378,14 +378,14 @@ namespace Cyvovo.Beldalio.NDAPI
         public int GetTaskQueryTaskIDs(string taskId, string queryName, out List<string> taskIds)
         {
             GetQueryObjectIdsCommandResult result;
-            int code = GetQueryIds(TaskGuid(taskId), queryName, out result);
+            int code = GetQueryIds(TaskGuid(taskId), queryName, -1, out result);
             taskIds = result.TaskIdList;
             return code;
         }
 
-        private int GetQueryIds(Guid taskGuid, string queryName, out GetQueryObjectIdsCommandResult result)
+        private int GetQueryIds(Guid taskGuid, string queryName, int notRunning, out GetQueryObjectIdsCommandResult result)
         {
-            return Send(new GetQueryObjectIdsCommand { TaskGUID = taskGuid, QueryName = queryName }, -1, out result);
+            return Send(new GetQueryObjectIdsCommand { TaskGUID = taskGuid, QueryName = queryName }, notRunning, out result);
         }
 
         public int SetTaskQueryObjectIDs(string taskId, string queryName, List<string> ids)
@@ -469,14 +469,14 @@ namespace Cyvovo.Beldalio.NDAPI
         public int GetTaskResultFeatureIdsAndGeometryTypes(Guid taskGuid, out List<KeyValuePair<string, List<int>>> result, string queryName)
         {
             List<GetFeatureCommandResult.FeatureInfo> features = new List<GetFeatureCommandResult.FeatureInfo>();
-            int code = GetFeatures(taskGuid, queryName, false, ref features, -5);
+            int code = GetFeatures(taskGuid, queryName, false, ref features);
             result = features.Select(f => new KeyValuePair<string, List<int>>(f.EncodedObjectId, new List<int>())).ToList();
             return code;
         }
 
         public int GetFeaturesContent(Guid taskGuid, string queryName, bool useConversion, bool ignoreAttributes, bool ignoreGeometry, ref List<GetFeatureCommandResult.FeatureInfo> result)
         {
-            int code = GetFeatures(taskGuid, queryName, !ignoreGeometry, ref result, -6);
+            int code = GetFeatures(taskGuid, queryName, !ignoreGeometry, ref result);
             if (ignoreAttributes)
                 result.ForEach(f => f.Attributes = null);
             return code;
@@ -492,17 +492,17 @@ namespace Cyvovo.Beldalio.NDAPI
 
         /// <summary>
         /// An empty query name reads the task's own result; any other name reads the features its
-        /// named query holds. An unknown query gives queryNotValid.
+        /// named query holds. An unknown query gives -6.
         /// </summary>
-        private int GetFeatures(Guid taskGuid, string queryName, bool extractGeometry, ref List<GetFeatureCommandResult.FeatureInfo> features, int queryNotValid)
+        private int GetFeatures(Guid taskGuid, string queryName, bool extractGeometry, ref List<GetFeatureCommandResult.FeatureInfo> features)
         {
             GetFeatureCommand command = new GetFeatureCommand { TaskGUID = taskGuid, Mode = GetFeatureCommand.MODE_GET_FEATUREIDS_OF_SELECTED_TASK, ExtractGeometry = extractGeometry };
             if (!string.IsNullOrEmpty(queryName))
             {
                 GetQueryObjectIdsCommandResult ids;
-                int queryCode = GetQueryIds(taskGuid, queryName, out ids);
+                int queryCode = GetQueryIds(taskGuid, queryName, -2, out ids);
                 if (queryCode != 0)
-                    return queryCode == -3 ? queryNotValid : queryCode;
+                    return queryCode == -3 ? -6 : queryCode;
                 command.Mode = GetFeatureCommand.MODE_GET_FEATURE_WITH_RENDERING_INFO;
                 command.ObjectIds = ids.ObjectIdList.Select(id => int.Parse(id, CultureInfo.InvariantCulture)).ToArray();
             }
