@@ -15,23 +15,13 @@ namespace Cyvovo.Beldalio.Service.Launch
 		public void Encode(BinaryStream stream)
 		{
 			stream.Write(m_objectId);
-			stream.Write(m_spatialSections.Count);
-			foreach (SpatialSection section in m_spatialSections)
-				section.Encode(stream);
+			stream.WriteList(m_spatialSections);
 		}
 
 		public void Decode(BinaryStream stream)
 		{
 			stream.Read(out m_objectId);
-			int count;
-			stream.Read(out count);
-			m_spatialSections = new List<SpatialSection>(count);
-			for (int i = 0; i < count; ++i)
-			{
-				SpatialSection section = new SpatialSection();
-				section.Decode(stream);
-				m_spatialSections.Add(section);
-			}
+			m_spatialSections = stream.ReadList<SpatialSection>();
 		}
 
 		public long ObjectId
