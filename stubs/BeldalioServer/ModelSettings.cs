@@ -30,7 +30,12 @@ namespace BeldalioServer
             GetTaskAttachmentCommandResult result = (GetTaskAttachmentCommandResult)command.Result;
             TaskRecord task = FindLive(command.TaskGUID);
             List<string> files = null;
-            result.ErrorCode = task == null ? -2 : task.Attachments.TryGetValue(command.AttachmentName, out files) || command.AttachmentName == MiscProjectFiles ? 0 : -3;
+            if (task == null)
+                result.ErrorCode = -2;
+            else if (task.Attachments.TryGetValue(command.AttachmentName, out files) || command.AttachmentName == MiscProjectFiles)
+                result.ErrorCode = 0;
+            else
+                result.ErrorCode = -3;
             result.AttachmentFile = files == null ? "" : string.Join("|", files);
         }
 
@@ -71,9 +76,9 @@ namespace BeldalioServer
         {
             TextureTaskCommandResult result = (TextureTaskCommandResult)command.Result;
             uint mode = command.Mode & TextureTaskCommand.MODE_MASK;
-            TaskRecord task = mode == TextureTaskCommand.MODE_CREATE || mode == TextureTaskCommand.MODE_FIND_TASK
-                ? FindLive(command.TaskGuid)
-                : FindLive(command.TaskGuid)?.Textures == null ? null : FindLive(command.TaskGuid);
+            TaskRecord task = FindLive(command.TaskGuid);
+            if (task?.Textures == null && mode != TextureTaskCommand.MODE_CREATE && mode != TextureTaskCommand.MODE_FIND_TASK)
+                task = null;
             List<string> names = command.TextureFiles.Select(Path.GetFileName).ToList();
             result.ErrorCode = task == null ? -5 : 0;
             if (task == null)
