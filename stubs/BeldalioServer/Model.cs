@@ -40,14 +40,12 @@ namespace BeldalioServer
         {
             public int Id;
             public string Name;
-            public int ParentId;
         }
 
         private class TaskRecord
         {
             public TaskType Info;
             public Guid ParentGuid;
-            public int FolderId;
             public string ExternalSystemTag = "";
             public bool Deleted;
             public int Revision;
@@ -108,17 +106,14 @@ namespace BeldalioServer
         /// The parent may be a Base64 or plain GUID of a task, a folder id, or "" for the top level.
         /// Returns false when it names nothing.
         /// </summary>
-        private bool ParseParent(string parent, out Guid parentGuid, out int folderId)
+        private bool ParseParent(string parent, out Guid parentGuid)
         {
             parentGuid = Guid.Empty;
-            folderId = 0;
+            int folderId;
             if (string.IsNullOrEmpty(parent))
                 return true;
             if (int.TryParse(parent, out folderId))
-            {
-                int id = folderId;
-                return id == 0 || m_folders.Any(f => f.Id == id);
-            }
+                return folderId == 0 || m_folders.Any(f => f.Id == folderId);
             if (!Guid.TryParse(parent, out parentGuid))
             {
                 try
@@ -133,7 +128,7 @@ namespace BeldalioServer
             return parentGuid == Guid.Empty || FindLive(parentGuid) != null;
         }
 
-        private TaskRecord AddTask(string name, string tag, TaskType.TaskType_Type type, Guid parentGuid, int folderId)
+        private TaskRecord AddTask(string name, string tag, TaskType.TaskType_Type type, Guid parentGuid)
         {
             TaskRecord task = new TaskRecord
             {
@@ -147,8 +142,7 @@ namespace BeldalioServer
                     Status = TaskType.ReservationStatus.RESERVED,
                     VersionState = TaskType.TaskVersionState.OK
                 },
-                ParentGuid = parentGuid,
-                FolderId = folderId
+                ParentGuid = parentGuid
             };
             foreach (string query in StandardQueries)
                 task.Queries[query] = new Query();
@@ -193,18 +187,17 @@ namespace BeldalioServer
                 return;
             }
             Guid parentGuid;
-            int folderId;
             if (!m_templates.Values.Any(names => names.Contains(command.TemplateName)))
             {
                 result.ErrorCode = -2;
                 return;
             }
-            if (string.IsNullOrEmpty(command.TaskName) || !ParseParent(command.TaskDefinitionParent, out parentGuid, out folderId))
+            if (string.IsNullOrEmpty(command.TaskName) || !ParseParent(command.TaskDefinitionParent, out parentGuid))
             {
                 result.ErrorCode = -3;
                 return;
             }
-            TaskRecord task = AddTask(command.TaskName, "GENERALDESIGNTASK", TaskType.TaskType_Type.SINGLE, parentGuid, folderId);
+            TaskRecord task = AddTask(command.TaskName, "GENERALDESIGNTASK", TaskType.TaskType_Type.SINGLE, parentGuid);
             task.ExternalSystemTag = command.ExternalSystemTag;
             result.ResultTaskType = Describe(task, false);
             result.ErrorCode = 1;
@@ -214,13 +207,12 @@ namespace BeldalioServer
         {
             CreateTaskDefinitionFromDefaultTemplateCommandResult result = (CreateTaskDefinitionFromDefaultTemplateCommandResult)command.Result;
             Guid parentGuid;
-            int folderId;
-            if (string.IsNullOrEmpty(command.TaskDefinitionName) || !ParseParent(command.TaskDefinitionParent, out parentGuid, out folderId))
+            if (string.IsNullOrEmpty(command.TaskDefinitionName) || !ParseParent(command.TaskDefinitionParent, out parentGuid))
             {
                 result.ErrorCode = -3;
                 return;
             }
-            result.TaskGUID = AddTask(command.TaskDefinitionName, command.TAG, TaskType.TaskType_Type.SINGLE, parentGuid, folderId).Info.GUID;
+            result.TaskGUID = AddTask(command.TaskDefinitionName, command.TAG, TaskType.TaskType_Type.SINGLE, parentGuid).Info.GUID;
             result.ErrorCode = 0;
         }
 
@@ -261,7 +253,7 @@ namespace BeldalioServer
                 result.ErrorCode = -6;
                 return;
             }
-            Folder folder = new Folder { Id = m_folders.Count + 1, Name = command.FolderName, ParentId = command.ParentFolderId };
+            Folder folder = new Folder { Id = m_folders.Count + 1, Name = command.FolderName };
             m_folders.Add(folder);
             result.FolderId = folder.Id;
             result.ErrorCode = 0;

@@ -38,13 +38,12 @@ namespace BeldalioServer
         {
             CreateNonReferencedAlignmentCommandResult result = (CreateNonReferencedAlignmentCommandResult)command.Result;
             Guid parentGuid;
-            int folderId;
-            if (FindLive(command.OwnerTaskGUID) == null || !ParseParent(command.TaskDefinitionParent, out parentGuid, out folderId))
+            if (FindLive(command.OwnerTaskGUID) == null || !ParseParent(command.TaskDefinitionParent, out parentGuid))
             {
                 result.ErrorCode = -5;
                 return;
             }
-            TaskRecord task = AddTask(command.TaskName, AlignmentTag, TaskType.TaskType_Type.SINGLE, parentGuid, folderId);
+            TaskRecord task = AddTask(command.TaskName, AlignmentTag, TaskType.TaskType_Type.SINGLE, parentGuid);
             task.Properties = command.Attributes;
             task.Alignment = new Alignment { Horizontal = command.Horizontal, Vertical = command.Vertical };
             result.AlignmentTaskGUID = task.Info.GUID;
@@ -56,13 +55,12 @@ namespace BeldalioServer
         {
             CreateReferencedAlignmentCommandResult result = (CreateReferencedAlignmentCommandResult)command.Result;
             Guid parentGuid;
-            int folderId;
-            if (!ParseParent(command.TaskDefinitionParent, out parentGuid, out folderId))
+            if (!ParseParent(command.TaskDefinitionParent, out parentGuid))
             {
                 result.ErrorCode = -5;
                 return;
             }
-            TaskRecord task = AddTask(command.TaskName, AlignmentTag, TaskType.TaskType_Type.SINGLE, parentGuid, folderId);
+            TaskRecord task = AddTask(command.TaskName, AlignmentTag, TaskType.TaskType_Type.SINGLE, parentGuid);
             task.Alignment = new Alignment { RefLinkId = ++m_lastRefLinkId };
             SetAlignment(task, command.TaskName, command.Horizontal, command.Vertical, command.VerticalPI, command.UseVerticalPI, command.AlignmentType);
             result.AlignmentTaskGUID = task.Info.GUID;

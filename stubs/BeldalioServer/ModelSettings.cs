@@ -97,7 +97,7 @@ namespace BeldalioServer
                 if (result.ErrorCode != 0)
                     return;
                 if (mode == TextureTaskCommand.MODE_CREATE)
-                    task = AddTask(command.TaskName, TextureTag, TaskType.TaskType_Type.SINGLE, task.Info.GUID, 0);
+                    task = AddTask(command.TaskName, TextureTag, TaskType.TaskType_Type.SINGLE, task.Info.GUID);
                 task.Textures = command.TextureFiles.ToDictionary(Path.GetFileName, f => new Uri(Path.GetFullPath(f)).AbsoluteUri);
             }
             result.TaskGuid = task.Info.GUID;
