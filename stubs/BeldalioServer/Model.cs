@@ -4,6 +4,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Text.Json;
 using Cyvovo.Beldalio.Service;
 using Cyvovo.Beldalio.Service.Commands;
 
@@ -142,7 +143,8 @@ namespace BeldalioServer
                     Status = TaskType.ReservationStatus.RESERVED,
                     VersionState = TaskType.TaskVersionState.OK
                 },
-                ParentGuid = parentGuid
+                ParentGuid = parentGuid,
+                Executed = DateTime.Now
             };
             foreach (string query in StandardQueries)
                 task.Queries[query] = new Query();
@@ -300,13 +302,20 @@ namespace BeldalioServer
             task.Deleted = command.DeleteMode >= 3;
         }
 
+        /// <summary>
+        /// A task definition's version counts its revisions; a task type's version is the one the
+        /// settings give for its tag, 0.0.0.0 for a tag they do not name.
+        /// </summary>
         private void Handle(TaskDefinitionVersionCommand command)
         {
             TaskDefinitionVersionCommandResult result = (TaskDefinitionVersionCommandResult)command.Result;
             TaskRecord task = FindLive(command.TaskGUID);
+            JsonElement version;
             result.ErrorCode = task == null ? 103 : 0;
-            if (task != null)
-                result.Version = new Version(1, 0, 0, command.Mode == TaskDefinitionVersionCommand.MODE_TASK_DEFINITION ? task.Revision : 0);
+            if (task != null && command.Mode == TaskDefinitionVersionCommand.MODE_TASK_DEFINITION)
+                result.Version = new Version(1, 0, 0, task.Revision);
+            else if (task != null && m_settings.GetProperty("TaskTypeDefinitionVersions").TryGetProperty(task.Info.ToolType, out version))
+                result.Version = Version.Parse(version.GetString());
         }
 
         private void Handle(TaskDefinitionPropertiesCommand command)

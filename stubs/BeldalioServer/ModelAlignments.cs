@@ -120,9 +120,10 @@ namespace BeldalioServer
         }
 
         /// <summary>
-        /// Samples the alignment at every step, or at the ends of its elements by chord height
-        /// (straight elements need no more). Horizontal points are (x, y, 0), vertical ones
-        /// (station, elevation, 0) and full ones (x, y, elevation).
+        /// Samples the alignment at every step, or by chord height at the ends of its elements and,
+        /// for vertical and full results, at the profile's breaks (straight elements need no more).
+        /// Horizontal points are (x, y, 0), vertical ones (station, elevation, 0) and full ones
+        /// (x, y, elevation).
         /// </summary>
         private void Handle(GetAlignmentPolylineCommand command)
         {
@@ -134,9 +135,12 @@ namespace BeldalioServer
                 return;
             }
             List<HorizontalAlignmentElement> elements = task.Alignment.Horizontal;
-            List<double> stations = command.Option == GetAlignmentPolylineCommand.CalcOption.UsingStep && command.OptionValue > 0
+            bool byStep = command.Option == GetAlignmentPolylineCommand.CalcOption.UsingStep && command.OptionValue > 0;
+            List<double> stations = byStep
                 ? Steps(elements[0].FromStation, elements[elements.Count - 1].ToStation, command.OptionValue)
                 : elements.Select(e => e.FromStation).Concat(new[] { elements[elements.Count - 1].ToStation }).ToList();
+            if (!byStep && command.ResultType != GetAlignmentPolylineCommand.GeomertryResultType.HorizontalGeomerty)
+                stations = stations.Concat(Profile(task.Alignment).Select(b => b[0])).Distinct().OrderBy(s => s).ToList();
             result.Polyline = stations.Select(s =>
             {
                 Point p = PositionAt(elements, s);
@@ -209,14 +213,22 @@ namespace BeldalioServer
         }
 
         /// <summary>
-        /// The elevation at a station, straight between the ends of the vertical elements or between
-        /// the vertical PIs; 0 without either.
+        /// The profile's breaks as (station, elevation): the ends of the vertical elements, else the
+        /// vertical PIs.
+        /// </summary>
+        private static List<double[]> Profile(Alignment alignment)
+        {
+            return alignment.Vertical.Count > 0
+                ? alignment.Vertical.SelectMany(v => new[] { new[] { v.StartStation, v.StartElevation }, new[] { v.EndStation, v.EndElevation } }).ToList()
+                : alignment.VerticalPI.Select(v => new[] { v.Station, v.Height }).ToList();
+        }
+
+        /// <summary>
+        /// The elevation at a station, straight between the profile's breaks; 0 without any.
         /// </summary>
         private static double Elevation(Alignment alignment, double station)
         {
-            List<double[]> profile = alignment.Vertical.Count > 0
-                ? alignment.Vertical.SelectMany(v => new[] { new[] { v.StartStation, v.StartElevation }, new[] { v.EndStation, v.EndElevation } }).ToList()
-                : alignment.VerticalPI.Select(v => new[] { v.Station, v.Height }).ToList();
+            List<double[]> profile = Profile(alignment);
             if (profile.Count == 0)
                 return 0;
             for (int i = 1; i < profile.Count; ++i)
@@ -276,7 +288,7 @@ namespace BeldalioServer
                 Section section = new Section { Station = station };
                 foreach (double offset in Steps(-command.LeftSectionWidth, command.RightSectionWidth, command.Step))
                 {
-                    double x = p.X - dy / length * offset, y = p.Y + dx / length * offset;
+                    double x = p.X + dy / length * offset, y = p.Y - dx / length * offset;
                     foreach (KeyValuePair<long, double> height in HeightsAt(task, x, y))
                     {
                         ObjectSection objectSection;
@@ -295,8 +307,8 @@ namespace BeldalioServer
 
         /// <summary>
         /// Sweeps the outer ring of the first shell along the extrusion curve: two triangles per
-        /// ring edge and curve segment, and a fan over each end when asked for. -5 for a solid with
-        /// no ring or curve.
+        /// ring edge and curve segment, and the ring's triangles over each end when asked for, the
+        /// start turned to face back. -5 for a solid with no ring or curve.
         /// </summary>
         private void Handle(TessellateExtrusionCommand command)
         {
@@ -320,29 +332,31 @@ namespace BeldalioServer
                     triangles.Indexes.AddRange(new[] { a, b, d, a, d, c });
                 }
             if (command.FillEnds)
-            {
-                Fan(triangles, 0, n);
-                Fan(triangles, (path.Count - 1) * n, n);
-            }
+                foreach (int[] t in Shapes.Triangulate(ring))
+                {
+                    triangles.Indexes.AddRange(new[] { (uint)t[0], (uint)t[2], (uint)t[1] });
+                    triangles.Indexes.AddRange(t.Select(i => (uint)((path.Count - 1) * n + i)));
+                }
             result.Triangles = triangles;
             result.ErrorCode = 0;
         }
 
         /// <summary>
-        /// A fan of triangles over the outer ring. -5 for a surface with fewer than three corners.
+        /// Triangles over the outer ring. -5 for a surface with fewer than three corners or no area.
         /// </summary>
         private void Handle(TriangulateBoundedSurfaceCommand command)
         {
             TriangulateBoundedSurfaceCommandResult result = (TriangulateBoundedSurfaceCommandResult)command.Result;
             List<Point> ring = Ring(command.Surface);
-            if (ring.Count < 3)
+            List<int[]> corners = ring.Count < 3 ? new List<int[]>() : Shapes.Triangulate(ring);
+            if (corners.Count == 0)
             {
                 result.ErrorCode = -5;
                 return;
             }
             TriangleSet triangles = new TriangleSet();
             triangles.Vertices.AddRange(ring.Select(p => new NDAPI_Point(p.X, p.Y, p.Z)));
-            Fan(triangles, 0, ring.Count);
+            triangles.Indexes.AddRange(corners.SelectMany(t => t).Select(i => (uint)i));
             result.Triangles = triangles;
             result.ErrorCode = 0;
         }
@@ -356,12 +370,6 @@ namespace BeldalioServer
             if (ring.Count > 1 && Shapes.Distance(ring[0], ring[ring.Count - 1]) == 0)
                 ring.RemoveAt(ring.Count - 1);
             return ring;
-        }
-
-        private static void Fan(TriangleSet triangles, int first, int count)
-        {
-            for (int i = 1; i + 1 < count; ++i)
-                triangles.Indexes.AddRange(new[] { (uint)first, (uint)(first + i), (uint)(first + i + 1) });
         }
     }
 }

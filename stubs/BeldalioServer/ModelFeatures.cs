@@ -85,7 +85,8 @@ namespace BeldalioServer
 
         /// <summary>
         /// Create writes a feature to a temporary database; convert moves them into the task's
-        /// result under new ids, replacing features of the same external id. Success is -100.
+        /// result under new ids, replacing features of the same external id; delete-all clears the
+        /// task's result. Success is -100.
         /// </summary>
         private void Handle(FeatureCommand command)
         {
@@ -119,8 +120,10 @@ namespace BeldalioServer
                     tempDb.Clear();
                 }
             }
+            else if (mode == FeatureCommand.MODE_DELETE_ALL_TASK_RESULT_FEATURES)
+                task.Features.Clear();
             else if (mode == FeatureCommand.MODEL_DELETE_FEATURE_BY_EXTERNALIDS)
-                task.Features.RemoveAll(f => command.RealWorldObjIds2Del.Contains(f.ExternalId));
+                task.Features.RemoveAll(f => command.RealWorldObjIds2Del?.Contains(f.ExternalId) == true);
         }
 
         private KeyValuePair<string, string> MoveToResult(TaskRecord task, Feature feature)

@@ -11,8 +11,8 @@ using Cyvovo.Beldalio.Service.Commands;
 namespace BeldalioServer
 {
     /// <summary>
-    /// Task files, textures, units, versions, model info and feature toggles. Model info and the
-    /// toggles come from settings.json beside the program.
+    /// Task files, textures, units, versions, model info and feature toggles. The units, the task
+    /// type definition versions, model info and the toggles come from settings.json beside the program.
     /// </summary>
     public partial class Model
     {
@@ -105,14 +105,15 @@ namespace BeldalioServer
         }
 
         /// <summary>
-        /// The model is in metres; values convert through each distance unit's length in metres.
+        /// The model's units are those of the settings; values convert through each distance unit's
+        /// length in metres.
         /// </summary>
         private void Handle(UnitSystemCommand command)
         {
             UnitSystemCommandResult result = (UnitSystemCommandResult)command.Result;
-            result.UnitSystem = UnitSystem.Metric;
-            result.FootType = FootType.InternationalFoot;
-            result.DistanceType = DistanceType.Meter;
+            result.UnitSystem = Enum.Parse<UnitSystem>(m_settings.GetProperty("UnitSystem").GetString());
+            result.FootType = Enum.Parse<FootType>(m_settings.GetProperty("FootType").GetString());
+            result.DistanceType = Enum.Parse<DistanceType>(m_settings.GetProperty("DistanceType").GetString());
             result.ErrorCode = 0;
             if (command.ValuesForConversion.Count == 0)
                 return;

@@ -5,12 +5,16 @@ using System.Collections.Generic;
 using System.Linq;
 using Cyvovo.Beldalio.Service;
 using Cyvovo.Beldalio.Service.Geometry;
+using NetTopologySuite.Algorithm;
+using NetTopologySuite.Triangulate.Polygon;
+using Coordinate = NetTopologySuite.Geometries.Coordinate;
+using GeometryFactory = NetTopologySuite.Geometries.GeometryFactory;
 
 namespace BeldalioServer
 {
     /// <summary>
-    /// The plain geometry the stand-in computes with: vertices, boxes, lengths, areas and heights
-    /// on TIN surfaces, from the geometry kinds the SDK sends.
+    /// The plain geometry the stand-in computes with: vertices, boxes, lengths, areas, heights
+    /// on TIN surfaces and triangles over rings, from the geometry kinds the SDK sends.
     /// </summary>
     internal static class Shapes
     {
@@ -97,6 +101,41 @@ namespace BeldalioServer
             double vx = c.X - a.X, vy = c.Y - a.Y, vz = c.Z - a.Z;
             double cx = uy * vz - uz * vy, cy = uz * vx - ux * vz, cz = ux * vy - uy * vx;
             return Math.Sqrt(cx * cx + cy * cy + cz * cz) / 2;
+        }
+
+        /// <summary>
+        /// Triangles over a ring, as triples of its corners' indexes wound as the ring is: the ring
+        /// is laid into the coordinate plane it spans most (the axis of its normal's largest
+        /// component dropped) and triangulated there. A ring without area has none.
+        /// </summary>
+        public static List<int[]> Triangulate(List<Point> ring)
+        {
+            double nx = 0, ny = 0, nz = 0;
+            for (int i = 0; i < ring.Count; ++i)
+            {
+                Point a = ring[i], b = ring[(i + 1) % ring.Count];
+                nx += (a.Y - b.Y) * (a.Z + b.Z);
+                ny += (a.Z - b.Z) * (a.X + b.X);
+                nz += (a.X - b.X) * (a.Y + b.Y);
+            }
+            List<int[]> triangles = new List<int[]>();
+            if (nx == 0 && ny == 0 && nz == 0)
+                return triangles;
+            Func<Point, Coordinate> plane = Math.Abs(nz) >= Math.Max(Math.Abs(nx), Math.Abs(ny)) ? p => new Coordinate(p.X, p.Y)
+                : Math.Abs(ny) >= Math.Abs(nx) ? p => new Coordinate(p.Z, p.X) : p => new Coordinate(p.Y, p.Z);
+            List<Coordinate> corners = ring.Select(plane).ToList();
+            Dictionary<Coordinate, int> indexes = new Dictionary<Coordinate, int>();
+            for (int i = 0; i < corners.Count; ++i)
+                indexes.TryAdd(corners[i], i);
+            Coordinate[] shell = corners.Concat(new[] { corners[0] }).ToArray();
+            bool ringIsCCW = Orientation.IsCCW(shell);
+            NetTopologySuite.Geometries.Geometry result = PolygonTriangulator.Triangulate(new GeometryFactory().CreatePolygon(shell));
+            for (int i = 0; i < result.NumGeometries; ++i)
+            {
+                Coordinate[] t = result.GetGeometryN(i).Coordinates;
+                triangles.Add(Orientation.IsCCW(t) == ringIsCCW ? new[] { indexes[t[0]], indexes[t[1]], indexes[t[2]] } : new[] { indexes[t[0]], indexes[t[2]], indexes[t[1]] });
+            }
+            return triangles;
         }
 
         /// <summary>

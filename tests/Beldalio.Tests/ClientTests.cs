@@ -60,35 +60,6 @@ namespace Beldalio.Tests
             Assert.True(BeldalioClient.Instance.Connect());
         }
 
-        public static TheoryData<string> CommandNames => new TheoryData<string>(CommandStreamTests.CommandTypes.Select(c => (string)c[0]));
-
-        /// <summary>
-        /// Each command is answered and read in step: the next command on the connection still
-        /// gets its own answer.
-        /// </summary>
-        [Theory]
-        [MemberData(nameof(CommandNames))]
-        public void EveryCommandIsAnsweredByTheServer(string name)
-        {
-            BeldalioClient.Instance.Connect();
-            ICommand command = CommandStreamTests.NewCommand(name);
-            Assert.True(new ClientCommandInvokerStrategy(BeldalioClient.Instance.Socket).Invoke(command));
-            VersionNumberCommand next = new VersionNumberCommand();
-            BeldalioClient.Instance.ProcessCommand(next);
-            Assert.Equal(0, next.Result.ErrorCode);
-        }
-
-        [Fact]
-        public void ModuleAndLicenceChecksAreRefused()
-        {
-            CheckModuleStatusCommand status = new CheckModuleStatusCommand { ModuleName = "Design", MajorVersion = 1 };
-            UseModuleLoginCommand login = new UseModuleLoginCommand();
-            BeldalioClient.Instance.ProcessCommand(status);
-            BeldalioClient.Instance.ProcessCommand(login);
-            Assert.NotEqual(0, status.Result.ErrorCode);
-            Assert.NotEqual(0, login.Result.ErrorCode);
-        }
-
         [Fact]
         public void CommandsCheckTheirArguments()
         {

@@ -72,7 +72,7 @@ namespace Beldalio.Tests
             Assert.Equal(10, tube.Vertices[7].Z);
             Assert.Equal(36, GeometryHelper.Tesselate(extrusion, true, 0.1).Indexes.Count);
 
-            Assert.Equal(new uint[] { 0, 1, 2, 0, 2, 3 }, GeometryHelper.Triangulate(Square()).Indexes);
+            Assert.Equal(new uint[] { 0, 2, 3, 2, 0, 1 }, GeometryHelper.Triangulate(Square()).Indexes);
             Assert.Equal(ErrorCode.InvalidParam, Assert.Throws<Exception>(() => GeometryHelper.Tesselate(new NDAPI_ExtrusionSolid(), true, 0.1)).Code);
         }
 

@@ -83,6 +83,9 @@ namespace Beldalio.Tests
             Assert.Equal(2, query.ResultFeatureIdsBySelectedTask.Single().Value.Count);
             Assert.Equal(2, query.GetResultFeaturesForSelectedTask(m_source).Count);
             Assert.Empty(query.GetResultFeatureIdsForSelectedTask(m_design));
+
+            m_design.Delete(Task.DeleteMode.DeleteTaskDefinition);
+            Assert.Equal(ErrorCode.TaskNotFound, Assert.Throws<Exception>(() => query.GetResultFeaturesForSelectedTask(m_source)).Code);
         }
 
         [Fact]

@@ -89,7 +89,7 @@ namespace Beldalio.Tests
             Assert.Equal(2, task.Properties.Count);
             Assert.Null(task.GetProperty("NOSUCH"));
             Assert.True(task.Version > before);
-            Assert.Equal(new Version(1, 0, 0, 0), task.TaskTypeDefinitionVersion);
+            Assert.Equal(new Version(1, 3, 0, 0), task.TaskTypeDefinitionVersion);
         }
 
         [Fact]

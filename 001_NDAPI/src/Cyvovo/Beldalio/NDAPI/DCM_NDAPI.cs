@@ -492,7 +492,8 @@ namespace Cyvovo.Beldalio.NDAPI
 
         /// <summary>
         /// An empty query name reads the task's own result; any other name reads the features its
-        /// named query holds. An unknown query gives -6.
+        /// named query holds. The query's ids come back in its own codes, which read here as the
+        /// callers read them: not running -2, task not found -5, unknown query -6.
         /// </summary>
         private int GetFeatures(Guid taskGuid, string queryName, bool extractGeometry, ref List<GetFeatureCommandResult.FeatureInfo> features)
         {
@@ -500,9 +501,9 @@ namespace Cyvovo.Beldalio.NDAPI
             if (!string.IsNullOrEmpty(queryName))
             {
                 GetQueryObjectIdsCommandResult ids;
-                int queryCode = GetQueryIds(taskGuid, queryName, -2, out ids);
+                int queryCode = GetQueryIds(taskGuid, queryName, -1, out ids);
                 if (queryCode != 0)
-                    return queryCode == -3 ? -6 : queryCode;
+                    return queryCode == -1 ? -2 : queryCode == -2 ? -5 : queryCode == -3 ? -6 : queryCode;
                 command.Mode = GetFeatureCommand.MODE_GET_FEATURE_WITH_RENDERING_INFO;
                 command.ObjectIds = ids.ObjectIdList.Select(id => int.Parse(id, CultureInfo.InvariantCulture)).ToArray();
             }
