@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
 using BeldalioServer;
 using Cyvovo.Beldalio.Service.Client;
 using Cyvovo.Beldalio.Service.Commands;

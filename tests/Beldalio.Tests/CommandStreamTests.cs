@@ -43,7 +43,7 @@ namespace Beldalio.Tests
         /// <summary>
         /// A command as a caller builds it: what it writes with no null check is set.
         /// </summary>
-        public static ICommand NewCommand(string name)
+        private static ICommand NewCommand(string name)
         {
             Type type = typeof(ICommand).Assembly.GetTypes().Single(t => t.Name == name);
             ICommand command = (ICommand)Activator.CreateInstance(type);
