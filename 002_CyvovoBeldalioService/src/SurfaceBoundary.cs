@@ -66,7 +66,7 @@ namespace Cyvovo.Beldalio.Service
 			}
 
 			m_representationPoint.Decode(stream);
-			// DecodeAssociated adds to the lists already held and does not clear them first.
+			// DecodeAssociated clears the lists already held before it adds to them.
 			DecodeAssociated(ref stream, m_associatedOuterPolygons);
 			DecodeAssociated(ref stream, m_associatedInnerPolygons);
 		}
@@ -75,6 +75,7 @@ namespace Cyvovo.Beldalio.Service
 		{
 			int count;
 			stream.Read(out count);
+			associated.Clear();
 			for (int i = 0; i < count; i++)
 			{
 				string str;

@@ -47,6 +47,7 @@ namespace Beldalio.Service.TaskConnector
             // The task type is fetched again from the application so the child list reflects its
             // current state, then copied into this task's own type.
             var resultingTaskType = TaskConnectionManager.GetTaskTypeByGUID(this.GUID, true);
+            base.ChildTasks.Clear();
             // The predicate accepts every child, so all classification children are added without
             // filtering.
             AddTaskTypeChildren(resultingTaskType, DCM_NDAPI.TaskCategories.CLASSIFICATION, x => true);
@@ -93,9 +94,9 @@ namespace Beldalio.Service.TaskConnector
         public ClassificationTask CreateClassificationTask(string name)
         {
             // The parent GUID is passed to the application, so the task is created there under
-            // this set even though the local ChildTasks list is a fresh copy.
+            // this set; it is added to the stored children, as ChildTasks is a fresh copy.
             ClassificationTask newTask = ClassificationTask.CreateClassificationTask(name, this);
-            this.ChildTasks.Add(newTask);
+            base.ChildTasks.Add(newTask);
 
             return newTask;
         }

@@ -199,7 +199,7 @@ namespace Beldalio.Service.TaskConnector
                     return 0.0;
 
                 // Example: chord 8 and radius 5 give a centre offset of 3; a minor arc gives
-                // (5-3)/8 = 0.25 and a major arc gives (5+3)/8 = 1.0.
+                // (5-3)/4 = 0.5 and a major arc gives (5+3)/4 = 2.0.
                 if (overhalfcircle)
                     a2 = System.Math.Abs(radabs + dblA);
                 else
@@ -208,7 +208,7 @@ namespace Beldalio.Service.TaskConnector
                 // Coincident endpoints give a zero chord, and the result stays 0 so nothing
                 // divides by zero.
                 if (chorddist != 0)
-                    a1 = a2 / chorddist;
+                    a1 = a2 / halfchordlength;
 
                 // A negative radius flips the sign of the bulge.
                 if (rad < 0)

@@ -50,6 +50,8 @@ namespace Beldalio.Service.TaskConnector
         public bool Abort()
         {
             int errorCode = DCM_NDAPI.Instance.CloseTempQuadri(TempDbGuid);
+            if (errorCode == 0)
+                TempDbGuid = "";
             return errorCode == 0;
         }
 

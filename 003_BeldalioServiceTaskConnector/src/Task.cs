@@ -584,8 +584,8 @@ namespace Beldalio.Service.TaskConnector
             {
                 properties[nameIndex] = new KeyValuePair<string, string>(name, value);
             }
-            // Mode 2 writes the list; the return code of this call is not checked.
-            DCM_NDAPI.Instance.TaskDefinitionProperties(2, Utilities.GuidToString(GUID), ref properties, 0);
+            // Mode 2 writes the list; a failure throws.
+            TaskConnectionManager.GiveExceptionBasedOnError(DCM_NDAPI.Instance.TaskDefinitionProperties(2, Utilities.GuidToString(GUID), ref properties, 0));
         }
 
         /// <summary>
@@ -1201,12 +1201,13 @@ namespace Beldalio.Service.TaskConnector
                             err2 = ErrorCode.UnknownError;
                             break;
                     }
+                    session.Abort();
                     throw new Exception(err2);
                 }
             }
 
-            // Reached only when every feature was written; the first failure throws out of the
-            // loop before this call.
+            // Reached only when every feature was written; the first failure aborts the session
+            // and throws out of the loop before this call.
             session.EndSession();
         }
 

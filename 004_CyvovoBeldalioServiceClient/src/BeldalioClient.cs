@@ -123,7 +123,8 @@ namespace Cyvovo.Beldalio.Service.Client
       try
       {
         // A fresh client is built per attempt, matching the address family so IPv6 results also
-        // work.
+        // work; the one of a dropped connection or a failed attempt is closed first.
+        m_client?.Close();
         m_client = new TcpClient(addr.AddressFamily);
        
         // Set on the socket, which reads -1 as no timeout on every platform.

@@ -66,8 +66,10 @@ namespace Cyvovo.Beldalio.Service.Client
             }
             catch (Exception)
             {
-                // The process is disposed only when starting it fails; on success it is never
-                // disposed here.
+                //Failed to run reg.exe
+            }
+            finally
+            {
                 proc.Dispose();
             }
 

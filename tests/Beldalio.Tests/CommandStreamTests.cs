@@ -2,6 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using Cyvovo.Beldalio.Service;
 using Cyvovo.Beldalio.Service.Commands;
 using Cyvovo.Beldalio.Service.Geometry;
 using Cyvovo.Beldalio.Service.Streaming;
@@ -38,6 +41,57 @@ namespace Beldalio.Tests
             geometries.Geometries.Add(new NDAPI_GeometryWithAttributesT<NDAPI_CompositeCurve>(new NDAPI_CompositeCurve(), new List<KeyValuePair<string, string>>()));
             geometries.Geometries.Add(new NDAPI_GeometryWithAttributesT<NDAPI_AlignmentDesignCurve>(new NDAPI_AlignmentDesignCurve(), new List<KeyValuePair<string, string>>()));
             AssertRoundTrip(new CreateFeaturesWithMultipleGeometriesCommand { Geometries = geometries }, () => new CreateFeaturesWithMultipleGeometriesCommand());
+        }
+
+        [Fact]
+        public void ResultDecodedAgainHoldsOnlyWhatWasReadLast()
+        {
+            TinSurfacePatchFeatureCommandResult written = new TinSurfacePatchFeatureCommandResult();
+            written.Attributes.Add(new KeyValuePair<string, string>("NAME", "Patch"));
+            written.Boundary.Add(new Point(0, 0, 0));
+            written.Vertexes.Add(new Point(1, 1, 1));
+            written.Index.Add(0);
+            TinSurfacePatchFeatureCommandResult reused = new TinSurfacePatchFeatureCommandResult();
+            AssertRoundTrip(written, () => reused);
+            AssertRoundTrip(written, () => reused);
+        }
+
+        [Fact]
+        public void GeometrySizeIsWhatItWrites()
+        {
+            List<HorizontalAlignmentElement> horizontal = new List<HorizontalAlignmentElement> { new HorizontalAlignmentElement() };
+            List<VerticalAlignmentPIElement> vertical = new List<VerticalAlignmentPIElement> { new VerticalAlignmentPIElement() };
+            Geometry[] geometries =
+            {
+                new NDAPI_AlignmentDesignCurve { HorizontalSegments = horizontal, VerticalSegments = vertical },
+                new NDAPI_DesignCurve { HorizontalSegments = horizontal, VerticalSegments = vertical },
+                new NDAPI_ExtrusionSolid { Boundary = new NDAPI_BoundedSolid() },
+                new NDAPI_ParametricExtrusionSolid(),
+                new NDAPI_TinSurface { Texture = new Texture() },
+            };
+            Assert.All(geometries, g => Assert.Equal(Encode(g).Length, g.StreamSize));
+        }
+
+        [Fact]
+        public void MessageSentInPiecesIsReadWhole()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            using (Socket sender = new Socket(AddressFamily.InterNetwork, SocketType.Stream, ProtocolType.Tcp))
+            {
+                sender.Connect((IPEndPoint)listener.LocalEndpoint);
+                using (Socket receiver = listener.AcceptSocket())
+                {
+                    Assert.True(StreamHelper.SendStream(sender, new BinaryStream().Write(1), false));
+                    Assert.True(StreamHelper.SendStream(sender, new BinaryStream().Write(2), true));
+                    BinaryStream read = new BinaryStream();
+                    Assert.True(StreamHelper.ReadCompleteStream(receiver, read));
+                    int first, second;
+                    read.Read(out first).Read(out second);
+                    Assert.Equal((8, 1, 2), (read.TotalSize, first, second));
+                }
+            }
+            listener.Stop();
         }
 
         /// <summary>

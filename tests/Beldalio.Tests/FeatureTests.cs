@@ -53,6 +53,7 @@ namespace Beldalio.Tests
             aborted.StartSession(task);
             task.CreateFeature(aborted, ServerFixture.NewFeature("Dropped", ServerFixture.Line(0, 2, 0, 1, 2, 0)));
             Assert.True(aborted.Abort());
+            Assert.False(aborted.IsValidSession());
             Assert.Equal(2, ResultIds(task).Count);
         }
 

@@ -88,8 +88,9 @@ namespace Beldalio.Tests
             Assert.False(GeometryHelper.GetParabolaParameters(new Point(0, 0, 0), new Point(1, 1, 0), new Point(2, 2, 0), out focalLength, out convex));
             Assert.Equal((0.0, true), (focalLength, convex));
 
-            Assert.Equal(0.25, GeometryHelper.RadiusToBulge(0, 0, 8, 0, 5, false));
-            Assert.Equal(-1, GeometryHelper.RadiusToBulge(0, 0, 8, 0, -5, true));
+            Assert.Equal(0.5, GeometryHelper.RadiusToBulge(0, 0, 8, 0, 5, false));
+            Assert.Equal(-2, GeometryHelper.RadiusToBulge(0, 0, 8, 0, -5, true));
+            Assert.Equal(1, GeometryHelper.RadiusToBulge(0, 0, 8, 0, 4, false));
             Assert.Equal(0, GeometryHelper.RadiusToBulge(0, 0, 8, 0, 3, false));
         }
     }

@@ -67,6 +67,7 @@ namespace Beldalio.Tests
             set.CreateClassificationTask("Second");
 
             Assert.Equal(nested.GUID, Assert.Single(first.ChildTasks).GUID);
+            Assert.Equal(new[] { "First", "Second" }, set.ChildTasks.Select(t => t.Name));
             set.RetrieveClassificationTasks();
             Assert.Equal(new[] { "First", "Second" }, set.ChildTasks.Select(t => t.Name));
             Assert.Equal("Nested", set.ChildTasks[0].ChildTasks.Single().Name);

@@ -156,6 +156,7 @@ namespace Cyvovo.Beldalio.Service.Commands
                     {
                         BinaryStream tmpStream = new BinaryStream();
                         int count = streamReader.ReadInt32();
+                        m_featureInfoList.Clear();
                         for (int i = 0; i < count; ++i)
                         {
                             tmpStream.Seek(0, System.IO.SeekOrigin.Begin);
@@ -166,8 +167,6 @@ namespace Cyvovo.Beldalio.Service.Commands
                             streamReader.Read(tmpStream.Data, 0, size);
                             FeatureInfo feature = new FeatureInfo();
                             feature.Decode(tmpStream);
-                            // In file mode the list is not cleared first, so decoding twice into
-                            // the same object appends to the earlier features.
                             m_featureInfoList.Add(feature);
                         }
                         int totalFeatureIdCount = streamReader.ReadInt32();
@@ -211,7 +210,7 @@ namespace Cyvovo.Beldalio.Service.Commands
             {
                 // Read from stream
                 stream.Read(out value);
-                // Inline mode clears the list before reading, unlike file mode.
+                // The list is cleared before reading, as in file mode.
                 m_featureInfoList.Clear();
                 for (int i = 0; i < value; ++i)
                 {

@@ -13,7 +13,7 @@ namespace Cyvovo.Beldalio.Service.Commands
         public GetFeatureNameGuidPhaseCommandResult()
         {
             // Initialize with bad result.
-            ErrorCode = 0;
+            ErrorCode = (int)ResultErrorCodes.ERROR;
             // The empty GUID and empty strings keep Encode from writing null values for a fresh
             // result.
             FeatureGuid = Guid.Empty;

@@ -20,14 +20,11 @@ namespace Cyvovo.Beldalio.Service.Commands
             stream.Write(m_errorCode);
         }
 
-        /// <summary>
-        /// Decode appends to the existing list without clearing it, so decoding twice into one
-        /// instance yields the heights of both streams.
-        /// </summary>
         public void Decode(BinaryStream stream)
         {
             int nNumberOfHeightsInResult;
             stream.Read(out nNumberOfHeightsInResult);
+            m_heights.Clear();
 
             for (int nIndex = 0; nIndex < nNumberOfHeightsInResult; nIndex++)
             {

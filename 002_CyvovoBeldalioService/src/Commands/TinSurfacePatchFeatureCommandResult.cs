@@ -74,9 +74,8 @@ namespace Cyvovo.Beldalio.Service.Commands
 			stream.Read(out version);
 			Version = version;
 
-			// Only InnerBoundaries is cleared before reading. The other lists append, so decoding
-			// twice into the same instance accumulates attributes, boundary points, vertices and
-			// indices.
+			// Each list is cleared first, so a reused result holds only the decoded entries.
+			Attributes.Clear();
 			stream.Read(out iCount);
 			for (int i = 0; i < iCount; i++)
 			{
@@ -87,6 +86,7 @@ namespace Cyvovo.Beldalio.Service.Commands
 				Attributes.Add(new KeyValuePair<string, string>(key, value));
 			}
 
+			Boundary.Clear();
 			stream.Read(out iCount);
 			for (int i = 0; i < iCount; i++)
 			{
@@ -112,6 +112,7 @@ namespace Cyvovo.Beldalio.Service.Commands
 				InnerBoundaries.Add(innerBoundary);
 			}
 
+			Vertexes.Clear();
 			stream.Read(out iCount);
 			for (int i = 0; i < iCount; i++)
 			{
@@ -120,6 +121,7 @@ namespace Cyvovo.Beldalio.Service.Commands
 				Vertexes.Add(p);
 			}
 			
+			Index.Clear();
 			stream.Read(out iCount);
 			for (int i = 0; i < iCount; i++)
 			{

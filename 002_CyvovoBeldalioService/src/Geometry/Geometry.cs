@@ -165,6 +165,20 @@ namespace Cyvovo.Beldalio.Service.Geometry
 			return size;
 		}
 		
+		/// <summary>
+		/// A horizontal element is six doubles, a vertical PI element a long and three doubles; a
+		/// null element list is written as a zero count.
+		/// </summary>
+		public static int SizeOf(List<HorizontalAlignmentElement> val)
+		{
+			return 4 + 48 * (val == null ? 0 : val.Count);
+		}
+
+		public static int SizeOf(List<VerticalAlignmentPIElement> val)
+		{
+			return 4 + 32 * (val == null ? 0 : val.Count);
+		}
+
 		public static int SizeOf(ExtrusionInfo val)
 		{
 		    int size = 44;

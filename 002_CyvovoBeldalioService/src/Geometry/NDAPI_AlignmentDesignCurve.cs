@@ -18,7 +18,8 @@ namespace Cyvovo.Beldalio.Service.Geometry
         }
 
         public override int StreamSize => DataSize.SizeOf(m_type) 
-            + DataSize.SizeOf(m_spatialAttributeTypeId) + DataSize.SizeOf(ComputedCurve) ;
+            + DataSize.SizeOf(m_spatialAttributeTypeId) + DataSize.SizeOf(HorizontalSegments) + DataSize.SizeOf(VerticalSegments)
+            + DataSize.SizeOf(ComputedCurve) + DataSize.SizeOf(HorizontalCurve) + DataSize.SizeOf(VerticalCurve);
 
         public List<HorizontalAlignmentElement> HorizontalSegments;
         public List<VerticalAlignmentPIElement> VerticalSegments;

@@ -34,10 +34,10 @@ namespace Cyvovo.Beldalio.Service.Geometry
 		{
 			get
 			{
-				if( m_outerRing.HasUndifinedZ )
+				if( m_outerRing != null && m_outerRing.HasUndifinedZ )
 					return true;
 				foreach( NDAPI_Curve c in m_innerRings )
-					if( c.HasUndifinedZ )
+					if( c != null && c.HasUndifinedZ )
 						return true;
 				return false;
 			}
@@ -47,7 +47,7 @@ namespace Cyvovo.Beldalio.Service.Geometry
         {
             get
             {
-                return DataSize.SizeOf(m_type) + DataSize.SizeOf(m_spatialAttributeTypeId) + DataSize.SizeOf(RepresentationPoint) + DataSize.SizeOf(m_outerRing) + DataSize.SizeOf(m_innerRings);
+                return DataSize.SizeOf(m_type) + DataSize.SizeOf(m_spatialAttributeTypeId) + Texture.CalcStreamSize(Texture) + DataSize.SizeOf(RepresentationPoint) + DataSize.SizeOf(m_outerRing) + DataSize.SizeOf(m_innerRings);
             }
         }
 

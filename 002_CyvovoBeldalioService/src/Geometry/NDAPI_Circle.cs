@@ -40,9 +40,8 @@ namespace Cyvovo.Beldalio.Service.Geometry
         {
             get
             {
-                // Center is sized as a whole point geometry, while Encode writes only its three
-                // coordinates.
-                return DataSize.SizeOf(m_type) + DataSize.SizeOf(m_spatialAttributeTypeId) + DataSize.SizeOf(Center) + DataSize.SizeOf(Radius);
+                // Center is written as its three coordinates alone.
+                return DataSize.SizeOf(m_type) + DataSize.SizeOf(m_spatialAttributeTypeId) + 3 * DataSize.SizeOf(Center.X) + DataSize.SizeOf(Radius);
             }
         }
 

@@ -51,9 +51,8 @@ namespace Cyvovo.Beldalio.Service.Geometry
         {
             get
             {
-                // Only the computed curve is sized; the horizontal and vertical elements that
-                // Encode writes are not counted.
-                return DataSize.SizeOf(m_type) + DataSize.SizeOf(m_spatialAttributeTypeId) + DataSize.SizeOf(ComputedCurve);
+                return DataSize.SizeOf(m_type) + DataSize.SizeOf(m_spatialAttributeTypeId) + DataSize.SizeOf(HorizontalSegments)
+                    + DataSize.SizeOf(VerticalSegments) + DataSize.SizeOf(ComputedCurve);
             }
         }
         

@@ -60,9 +60,6 @@ namespace Cyvovo.Beldalio.Service.Geometry
 			get { return false; }
 		}
 
-		/// <summary>
-		/// The size counts ExtrusionCurve, ReferencePoint, shells and sections, but not Boundary.
-		/// </summary>
 		public override int StreamSize
 		{
 			get
@@ -70,6 +67,7 @@ namespace Cyvovo.Beldalio.Service.Geometry
 				return (
 					DataSize.SizeOf(m_type) +
 					DataSize.SizeOf(m_spatialAttributeTypeId) +
+					DataSize.SizeOf(Boundary) +
 					DataSize.SizeOf(ExtrusionCurve) +
 					DataSize.SizeOf(ReferencePoint) +
 					DataSize.SizeOf<NDAPI_Surface>(m_shells) +

@@ -106,6 +106,7 @@ namespace Cyvovo.Beldalio.Service.Geometry
                 bool bHasBoundary = m_boundary != null;
                 int size = DataSize.SizeOf(m_type) +
                             DataSize.SizeOf(m_spatialAttributeTypeId) + 
+                            Texture.CalcStreamSize(Texture) +
                             DataSize.SizeOf(bHasBoundary);
                 // The boundary is counted only when present, matching the flag Encode writes
                 // before it.
@@ -152,9 +153,8 @@ namespace Cyvovo.Beldalio.Service.Geometry
 
             bool bHasBoundary;
             stream.Read(out bHasBoundary);
-            // If the flag is false, any boundary already on this object is left in place.
-            if(bHasBoundary)
-                m_boundary = (NDAPI_BoundedSurface)Geometry.CreateFromStream(stream);
+            // If the flag is false, a boundary already on this object is cleared.
+            m_boundary = bHasBoundary ? (NDAPI_BoundedSurface)Geometry.CreateFromStream(stream) : null;
 
             // Decode reads straight into the corner and direction fields, leaving their Z values
             // unchanged.

@@ -110,7 +110,8 @@ namespace Cyvovo.Beldalio.Service.Geometry
         {
             get
             {
-                int size = DataSize.SizeOf(Weights) +
+                int size = Texture.CalcStreamSize(Texture) +
+                           DataSize.SizeOf(Weights) +
                            DataSize.SizeOf(KnotsU) +
                            DataSize.SizeOf(KnotsV) +
                            DataSize.SizeOf<NDAPI_Point>(ControlPoints) +
@@ -256,9 +257,8 @@ namespace Cyvovo.Beldalio.Service.Geometry
 
             bool bHasBoundary;
             stream.Read(out bHasBoundary);
-            // If the flag is false, any existing boundary is kept rather than cleared.
-            if (bHasBoundary)
-                m_boundary = (NDAPI_BoundedSurface)Geometry.CreateFromStream(stream);
+            // If the flag is false, an existing boundary is cleared.
+            m_boundary = bHasBoundary ? (NDAPI_BoundedSurface)Geometry.CreateFromStream(stream) : null;
         }
     }
 }

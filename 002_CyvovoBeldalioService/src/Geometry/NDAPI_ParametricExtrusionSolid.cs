@@ -36,13 +36,10 @@ namespace Cyvovo.Beldalio.Service.Geometry
 			get { return false; }
 		}
 
-		/// <summary>
-		/// The size counts only the two sections, with no type code or attribute id.
-		/// </summary>
 		public override int StreamSize
 		{
 			get {
-				return DataSize.SizeOf(InnerSection) + DataSize.SizeOf(OuterSection);
+				return DataSize.SizeOf(m_type) + DataSize.SizeOf(m_spatialAttributeTypeId) + DataSize.SizeOf(InnerSection) + DataSize.SizeOf(OuterSection);
 			}
 		}
 

@@ -67,7 +67,7 @@ namespace Cyvovo.Beldalio.Service.Geometry
       get
       {
         bool hasBoundary = (m_boundary != null);
-        int size = DataSize.SizeOf(m_type) + DataSize.SizeOf(m_spatialAttributeTypeId) + DataSize.SizeOf(hasBoundary);
+        int size = DataSize.SizeOf(m_type) + DataSize.SizeOf(m_spatialAttributeTypeId) + Texture.CalcStreamSize(Texture) + DataSize.SizeOf(hasBoundary);
 
         if (hasBoundary)
           size += m_boundary.StreamSize;
@@ -115,8 +115,7 @@ namespace Cyvovo.Beldalio.Service.Geometry
 
       bool hasBoundary;
       stream.Read(out hasBoundary);
-      if (hasBoundary)
-        m_boundary = (NDAPI_BoundedSurface)Geometry.CreateFromStream(stream);
+      m_boundary = hasBoundary ? (NDAPI_BoundedSurface)Geometry.CreateFromStream(stream) : null;
 
       int count = 0;
       stream.Read(out count);
@@ -128,9 +127,8 @@ namespace Cyvovo.Beldalio.Service.Geometry
         m_indexes.Add(index);
       }
 
-      // Unlike the indexes, the vertex list is not cleared here, so decoding into a used instance
-      // appends to its existing vertices.
       stream.Read(out count);
+      m_vertexes.Clear();
       for (int i = 0; i < count; i++)
       {
         double x, y, z;

@@ -53,11 +53,12 @@ namespace Cyvovo.Beldalio.Service.Streaming
         }
 
         /// <summary>
-        /// Read bytes from the stream into a byte array
+        /// Read bytes from the stream into a byte array; a stream that ends before len bytes throws
         /// </summary>
         public BinaryStream Read(byte[] data, int offset, int len)
         {
-            m_buffer.Read(data, offset, len);
+            if (m_buffer.Read(data, offset, len) != len)
+                throw new EndOfStreamException();
             return this;
         }
 

@@ -55,11 +55,14 @@ namespace Cyvovo.Beldalio.Service.Streaming
                 byte[] intData = new byte[sizeof(int)]; // create a temparay buffer for reading the x bytes
                 // guarante that it has been transmitted
                 socket.ReceiveTimeout = -1; // forever until the socket is killed
-                int sizeMsg = socket.Receive(intData);
-                if (sizeof(int) != sizeMsg)
+                int sizeMsg = 0;
+                while (sizeof(int) != sizeMsg)
                 {
-                    return -1;
-                } // not good 
+                    // the size may arrive in more than one piece
+                    int recBytes = socket.Receive(intData, sizeMsg, sizeof(int) - sizeMsg, SocketFlags.None);
+                    if (recBytes <= 0) return -1; // not good
+                    sizeMsg += recBytes;
+                }
                 // store how many bytes is about to transmitt
                 int totalRead = BitConverter.ToInt32(intData, 0);
                 if (totalRead == 0)
@@ -90,8 +93,9 @@ namespace Cyvovo.Beldalio.Service.Streaming
                         return -1;
                     }
                 }
-                // only set if all data totally has been recived
-                stream.Data = data;
+                // only set if all data totally has been recived; the bytes before the start are
+                // already in the stream
+                stream.Write(data, stream.CurrentPosition, totalRead - stream.CurrentPosition);
                 return 1;
             }
             catch (Exception)
