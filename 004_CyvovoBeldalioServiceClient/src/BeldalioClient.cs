@@ -46,9 +46,9 @@ namespace Cyvovo.Beldalio.Service.Client
         {
             // A new strategy is built on each pass because a reconnect replaces the underlying
             // socket.
-            ClientCommandInvokerStrategy cci = new ClientCommandInvokerStrategy(Socket);
+            ClientCommandInvokerStrategy invoker = new ClientCommandInvokerStrategy(Socket);
 
-            if (cci.Invoke(command) == false)
+            if (invoker.Invoke(command) == false)
             {
                 if (!hasRetried)
                 {
@@ -135,7 +135,7 @@ namespace Cyvovo.Beldalio.Service.Client
         m_client.ReceiveBufferSize = 1048576;
         m_client.Connect(addr, port);            // Does not return until connect() has returned
       }
-      catch (System.Net.Sockets.SocketException)
+      catch (SocketException)
       {
         result = false;
       }
@@ -148,15 +148,15 @@ namespace Cyvovo.Beldalio.Service.Client
     {
         try
         {
-            using (Microsoft.Win32.RegistryKey rk2 = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Brimeto\Beldalio\DCMConnect"))
+            using (Microsoft.Win32.RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Brimeto\Beldalio\DCMConnect"))
             {
-                var port2 = rk2?.GetValue("DCMPort");
+                var storedPort = key?.GetValue("DCMPort");
 
-                if (port2 != null)
+                if (storedPort != null)
                 {
                     // A stored value outside 0..65535 throws here, is swallowed below, and the
                     // previous port is kept.
-                    _port = Convert.ToUInt16(port2);
+                    _port = Convert.ToUInt16(storedPort);
                 }
             }
         }

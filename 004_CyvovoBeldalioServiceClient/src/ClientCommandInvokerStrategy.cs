@@ -32,7 +32,7 @@ namespace Cyvovo.Beldalio.Service.Client
             if (!SendCommand(commandToInvoke)) return false;
 
             // Get the result.
-            return RecievedCommandResult(commandToInvoke);
+            return ReceiveCommandResult(commandToInvoke);
         }
 
         /// <summary>
@@ -50,11 +50,11 @@ namespace Cyvovo.Beldalio.Service.Client
         }
 
         /// <summary>
-        /// Recieves the result from the command and deserializes it into the command.
-        /// This method blocks until the command result is recieved.
+        /// Receives the result from the command and deserializes it into the command.
+        /// This method blocks until the command result is received.
         /// </summary>
         /// <param name="commandToInvoke">The command invoked.</param>
-        private bool RecievedCommandResult(ICommand commandToInvoke)
+        private bool ReceiveCommandResult(ICommand commandToInvoke)
         {
             BinaryStream buffer = new BinaryStream();
 

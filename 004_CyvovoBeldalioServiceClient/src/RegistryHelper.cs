@@ -57,8 +57,7 @@ namespace Cyvovo.Beldalio.Service.Client
                 proc.StartInfo.WindowStyle = ProcessWindowStyle.Hidden;
                 proc.StartInfo.CreateNoWindow = true;
                 proc.StartInfo.UseShellExecute = false;
-                string param = "import NDAPI-defaults.REG";
-                proc.StartInfo.Arguments = param;
+                proc.StartInfo.Arguments = "import NDAPI-defaults.REG";
                 proc.Start();
                 // Blocks until reg.exe finishes, so the file is not deleted while the import is
                 // still reading it.
