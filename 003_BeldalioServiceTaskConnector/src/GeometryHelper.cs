@@ -178,8 +178,8 @@ namespace Beldalio.Service.TaskConnector
             double dy;
             double chorddist;
             double bulge = 0.0;
-            double dblA = 0.0;
-            double a1 = 0.0, a2 = 0.0;
+            double centreOffset = 0.0;
+            double sagitta = 0.0;
             double halfchordlength = 0.0;
             double radabs = 0.0;
             if (rad != 0)
@@ -192,28 +192,27 @@ namespace Beldalio.Service.TaskConnector
                 // When the radius is within 1e-6 of the half chord, the arc is treated as an exact
                 // half circle and the centre offset is set to 0.
                 if (System.Math.Abs(radabs - halfchordlength) < 0.000001)
-                    dblA = 0.0;
+                    centreOffset = 0.0;
                 else if (radabs > halfchordlength)
-                    dblA = System.Math.Sqrt(rad * rad - halfchordlength * halfchordlength);
+                    centreOffset = System.Math.Sqrt(rad * rad - halfchordlength * halfchordlength);
                 else
                     return 0.0;
 
                 // Example: chord 8 and radius 5 give a centre offset of 3; a minor arc gives
                 // (5-3)/4 = 0.5 and a major arc gives (5+3)/4 = 2.0.
                 if (overhalfcircle)
-                    a2 = System.Math.Abs(radabs + dblA);
+                    sagitta = System.Math.Abs(radabs + centreOffset);
                 else
-                    a2 = System.Math.Abs(radabs - dblA);
+                    sagitta = System.Math.Abs(radabs - centreOffset);
 
                 // Coincident endpoints give a zero chord, and the result stays 0 so nothing
                 // divides by zero.
                 if (chorddist != 0)
-                    a1 = a2 / halfchordlength;
+                    bulge = sagitta / halfchordlength;
 
                 // A negative radius flips the sign of the bulge.
                 if (rad < 0)
-                    a1 *= -1;
-                bulge = a1;
+                    bulge *= -1;
             }
             return bulge;
         }

@@ -33,15 +33,15 @@ namespace Beldalio.Service.TaskConnector
                 List<Task> taskList = new List<Task>();
                 List<string> idlist;
                 DCM_NDAPI.Instance.GetTaskQueryTaskIDs(DCM_NDAPI.EncodeBase64GUID(this.Owner.GUID.ToString()), this.Name, out idlist);
-                TaskType tt;
-                string strTask = default(string);
-                System.Enum e = default(System.Enum);
+                TaskType taskType;
+                string taskName = null;
+                System.Enum category = null;
                 foreach (string qID in idlist)
                 {
-                    DCM_NDAPI.Instance.GetTaskFromId(qID, out tt);
-                    DCM_NDAPI.Instance.GetTaskNameByID(qID, ref strTask, ref e);
+                    DCM_NDAPI.Instance.GetTaskFromId(qID, out taskType);
+                    DCM_NDAPI.Instance.GetTaskNameByID(qID, ref taskName, ref category);
 
-                    Task task = new Task(tt)  { Category = (DCM_NDAPI.TaskCategories)e };
+                    Task task = new Task(taskType)  { Category = (DCM_NDAPI.TaskCategories)category };
                     taskList.Add(task);
                 }
                 return taskList;
@@ -64,15 +64,15 @@ namespace Beldalio.Service.TaskConnector
                     Feature feature = new Feature();
                     if (featureinfo.Attributes != null && featureinfo.Attributes.Count > 0)
                         feature.Attributes.AddRange(featureinfo.Attributes);
-                    int num1 = 0;
-                    int num2 = 0;
-                    short num3 = 0;
+                    int id = 0;
+                    int typeId = 0;
+                    short versionId = 0;
                     // Only the type and version parts of the decoded ID are used; the feature's Id
                     // comes from ObjectId.
-                    DCM_NDAPI.DecodeFeatureId(featureinfo.EncodedObjectId, ref num2, ref num1, ref num3);
+                    DCM_NDAPI.DecodeFeatureId(featureinfo.EncodedObjectId, ref typeId, ref id, ref versionId);
                     feature.Id = (int)featureinfo.ObjectId;
-                    feature.TypeId = num2;
-                    feature.VersionId = num3;
+                    feature.TypeId = typeId;
+                    feature.VersionId = versionId;
                     feature.Geometry = featureinfo.Geom;
                     returnFeatures.Add(feature);
                 }
@@ -206,11 +206,11 @@ namespace Beldalio.Service.TaskConnector
             get
             {
                 List<QuantityValue> valueArray;
-                int num = DCM_NDAPI.Instance.GetTaskQuantities(Utilities.GuidToString(this.Owner.GUID), this.Name, out valueArray);
-                if (num == 0)
+                int errorCode = DCM_NDAPI.Instance.GetTaskQuantities(Utilities.GuidToString(this.Owner.GUID), this.Name, out valueArray);
+                if (errorCode == 0)
                     return valueArray;
                 ErrorCode hr;
-                switch (num)
+                switch (errorCode)
                 {
                     case -5:
                         hr = ErrorCode.TaskNotFound;

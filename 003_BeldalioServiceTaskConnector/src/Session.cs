@@ -77,7 +77,7 @@ namespace Beldalio.Service.TaskConnector
                 int closeResult = DCM_NDAPI.Instance.CloseTempQuadri(TempDbGuid);
                 // Only -100 counts as success here; on any other value the task is still marked
                 // updated but false is returned.
-                if (featureCommandResult.ErrorCode != -100)
+                if (featureCommandResult.ErrorCode != (int)ErrorCodes.COMMAND_RESULT_DEFAULT_VALUE)
                 {
                     DCM_NDAPI.Instance.MarkTaskAsUpdated(DCM_NDAPI.EncodeBase64GUID(m_Task.GUID.ToString()));
                     return false;

@@ -141,30 +141,30 @@ namespace Beldalio.Service.TaskConnector
                 {
                     // Return codes: -2 Quadri not running, -3 no current binder, -4 no active
                     // model, 103 feature not found; any other nonzero code becomes UnknownError.
-                    ErrorCode err2;
+                    ErrorCode error;
                     switch (errorCode)
                     {
                         case -2:
-                            err2 = ErrorCode.QuadriIsNotRunning;
+                            error = ErrorCode.QuadriIsNotRunning;
                             break;
 
                         case -3:
-                            err2 = ErrorCode.NoCurrentBinder;
+                            error = ErrorCode.NoCurrentBinder;
                             break;
 
                         case -4:
-                            err2 = ErrorCode.NoActiveModel;
+                            error = ErrorCode.NoActiveModel;
                             break;
 
                         case 103:
-                            err2 = ErrorCode.FeatureNotFound;
+                            error = ErrorCode.FeatureNotFound;
                             break;
 
                         default:
-                            err2 = ErrorCode.UnknownError;
+                            error = ErrorCode.UnknownError;
                             break;
                     }
-                    throw new Exception(err2);
+                    throw new Exception(error);
                 }
             }
         }
@@ -185,30 +185,30 @@ namespace Beldalio.Service.TaskConnector
                 }
                 else
                 {
-                    ErrorCode err2;
+                    ErrorCode error;
                     switch (errorCode)
                     {
                         case -2:
-                            err2 = ErrorCode.QuadriIsNotRunning;
+                            error = ErrorCode.QuadriIsNotRunning;
                             break;
 
                         case -3:
-                            err2 = ErrorCode.NoCurrentBinder;
+                            error = ErrorCode.NoCurrentBinder;
                             break;
 
                         case -4:
-                            err2 = ErrorCode.NoActiveModel;
+                            error = ErrorCode.NoActiveModel;
                             break;
 
                         case 103:
-                            err2 = ErrorCode.FeatureNotFound;
+                            error = ErrorCode.FeatureNotFound;
                             break;
 
                         default:
-                            err2 = ErrorCode.UnknownError;
+                            error = ErrorCode.UnknownError;
                             break;
                     }
-                    throw new Exception(err2);
+                    throw new Exception(error);
                 }
             }
         }
@@ -222,38 +222,38 @@ namespace Beldalio.Service.TaskConnector
             if (errorCode == 0)
                 return;
 
-            ErrorCode err2;
+            ErrorCode error;
             switch (errorCode)
             {
                 // The codes mean different things here than in the Version getters: -2 is task not
                 // found and -3 is read-only.
                 case -2:
-                    err2 = ErrorCode.TaskNotFound;
+                    error = ErrorCode.TaskNotFound;
                     break;
 
                 case -3:
-                    err2 = ErrorCode.TaskIsReadOnly;
+                    error = ErrorCode.TaskIsReadOnly;
                     break;
 
                 // Both -5 and -6 are reported as the same "could not be deleted" error.
                 case -6:
                 case -5:
-                    err2 = ErrorCode.TaskCouldNotBeDeleted;
+                    error = ErrorCode.TaskCouldNotBeDeleted;
                     break;
 
                 case -7:
-                    err2 = ErrorCode.CannotDeleteTaskWithSuccessors;
+                    error = ErrorCode.CannotDeleteTaskWithSuccessors;
                     break;
 
                 case 101:
-                    err2 = ErrorCode.NvdbError;
+                    error = ErrorCode.NvdbError;
                     break;
 
                 default:
-                    err2 = ErrorCode.UnknownError;
+                    error = ErrorCode.UnknownError;
                     break;
             }
-            throw new Exception(err2);
+            throw new Exception(error);
         }
 
         /// <summary>
@@ -266,31 +266,31 @@ namespace Beldalio.Service.TaskConnector
             if (errorCode == 0)
                 return;
 
-            ErrorCode err2;
+            ErrorCode error;
             switch (errorCode)
             {
                 case -2:
-                    err2 = ErrorCode.TaskNotFound;
+                    error = ErrorCode.TaskNotFound;
                     break;
 
                 case -3:
-                    err2 = ErrorCode.TaskIsReadOnly;
+                    error = ErrorCode.TaskIsReadOnly;
                     break;
 
                 // -4 is only mapped here; in Delete that code falls through to UnknownError.
                 case -4:
-                    err2 = ErrorCode.TaskCouldNotBeUnDeleted;
+                    error = ErrorCode.TaskCouldNotBeUnDeleted;
                     break;
 
                 case 101:
-                    err2 = ErrorCode.NvdbError;
+                    error = ErrorCode.NvdbError;
                     break;
 
                 default:
-                    err2 = ErrorCode.UnknownError;
+                    error = ErrorCode.UnknownError;
                     break;
             }
-            throw new Exception(err2);
+            throw new Exception(error);
         }
 
         /// <summary>
@@ -399,21 +399,21 @@ namespace Beldalio.Service.TaskConnector
                 }
                 else
                 {
-                    ErrorCode err2;
+                    ErrorCode error;
                     switch (errorCode)
                     {
                         case -2:
-                            err2 = ErrorCode.TaskNotFound;
+                            error = ErrorCode.TaskNotFound;
                             break;
                         case 101:
-                            err2 = ErrorCode.NvdbError;
+                            error = ErrorCode.NvdbError;
                             break;
 
                         default:
-                            err2 = ErrorCode.UnknownError;
+                            error = ErrorCode.UnknownError;
                             break;
                     }
-                    throw new Exception(err2);
+                    throw new Exception(error);
                 }
             }
             set
@@ -422,21 +422,21 @@ namespace Beldalio.Service.TaskConnector
                 if (errorCode == 0)
                     return;
 
-                ErrorCode err2;
+                ErrorCode error;
                 switch (errorCode)
                 {
                     case -2:
-                        err2 = ErrorCode.TaskNotFound;
+                        error = ErrorCode.TaskNotFound;
                         break;
                     case 101:
-                        err2 = ErrorCode.NvdbError;
+                        error = ErrorCode.NvdbError;
                         break;
 
                     default:
-                        err2 = ErrorCode.UnknownError;
+                        error = ErrorCode.UnknownError;
                         break;
                 }
-                throw new Exception(err2);
+                throw new Exception(error);
             }
         }
 
@@ -462,23 +462,23 @@ namespace Beldalio.Service.TaskConnector
                     {
                         return null;
                     }
-                    ErrorCode err2;
+                    ErrorCode error;
                     switch (errorCode)
                     {
                         // In this getter -2 means no active model, while in the setter below -2
                         // means task not found.
                         case -2:
-                            err2 = ErrorCode.NoActiveModel;
+                            error = ErrorCode.NoActiveModel;
                             break;
                         case 101:
-                            err2 = ErrorCode.NvdbError;
+                            error = ErrorCode.NvdbError;
                             break;
 
                         default:
-                            err2 = ErrorCode.UnknownError;
+                            error = ErrorCode.UnknownError;
                             break;
                     }
-                    throw new Exception(err2);
+                    throw new Exception(error);
                 }
             }
             set
@@ -496,21 +496,21 @@ namespace Beldalio.Service.TaskConnector
                 if (errorCode == 0)
                     return;
 
-                ErrorCode err2;
+                ErrorCode error;
                 switch (errorCode)
                 {
                     case -2:
-                        err2 = ErrorCode.TaskNotFound;
+                        error = ErrorCode.TaskNotFound;
                         break;
                     case 101:
-                        err2 = ErrorCode.NvdbError;
+                        error = ErrorCode.NvdbError;
                         break;
 
                     default:
-                        err2 = ErrorCode.UnknownError;
+                        error = ErrorCode.UnknownError;
                         break;
                 }
-                throw new Exception(err2);
+                throw new Exception(error);
             }
         }
 
@@ -528,7 +528,7 @@ namespace Beldalio.Service.TaskConnector
                                                                             Utilities.GuidToString(GUID),
                                                                             ref properties,
                                                                             0);
-                ErrorCode err2;
+                ErrorCode error;
                 switch (errorCode)
                 {
                     case 0:
@@ -540,26 +540,26 @@ namespace Beldalio.Service.TaskConnector
                         return null;
 
                     case -2:
-                        err2 = ErrorCode.QuadriIsNotRunning;
+                        error = ErrorCode.QuadriIsNotRunning;
                         break;
 
                     case -3:
-                        err2 = ErrorCode.NoCurrentBinder;
+                        error = ErrorCode.NoCurrentBinder;
                         break;
 
                     case -4:
-                        err2 = ErrorCode.NoActiveModel;
+                        error = ErrorCode.NoActiveModel;
                         break;
 
                     case -6:
-                        err2 = ErrorCode.InvalidParam;
+                        error = ErrorCode.InvalidParam;
                         break;
 
                     default:
-                        err2 = ErrorCode.UnknownError;
+                        error = ErrorCode.UnknownError;
                         break;
                 }
-                throw new Exception(err2);
+                throw new Exception(error);
             }
         }
 
@@ -613,29 +613,29 @@ namespace Beldalio.Service.TaskConnector
             if (errorCode == 0)
                 return IDs;
 
-            ErrorCode err2;
+            ErrorCode error;
 
             switch (errorCode)
             {
                 // For query objects -1 means Quadri not running, unlike the -2 used by the version
                 // calls.
                 case -1:
-                    err2 = ErrorCode.QuadriIsNotRunning;
+                    error = ErrorCode.QuadriIsNotRunning;
                     break;
 
                 case -2:
-                    err2 = ErrorCode.TaskNotFound;
+                    error = ErrorCode.TaskNotFound;
                     break;
 
                 case -3:
-                    err2 = ErrorCode.QueryIsNotValid;
+                    error = ErrorCode.QueryIsNotValid;
                     break;
 
                 default:
-                    err2 = ErrorCode.UnknownError;
+                    error = ErrorCode.UnknownError;
                     break;
             }
-            throw new Exception(err2);
+            throw new Exception(error);
         }
 
         /// <summary>
@@ -647,27 +647,27 @@ namespace Beldalio.Service.TaskConnector
             if (errorCode == 0)
                 return true;
 
-            ErrorCode err2;
+            ErrorCode error;
 
             switch (errorCode)
             {
                 case -1:
-                    err2 = ErrorCode.QuadriIsNotRunning;
+                    error = ErrorCode.QuadriIsNotRunning;
                     break;
 
                 case -2:
-                    err2 = ErrorCode.TaskNotFound;
+                    error = ErrorCode.TaskNotFound;
                     break;
 
                 case -3:
-                    err2 = ErrorCode.QueryIsNotValid;
+                    error = ErrorCode.QueryIsNotValid;
                     break;
 
                 default:
-                    err2 = ErrorCode.UnknownError;
+                    error = ErrorCode.UnknownError;
                     break;
             }
-            throw new Exception(err2);
+            throw new Exception(error);
         }
 
         /// <summary>
@@ -729,22 +729,22 @@ namespace Beldalio.Service.TaskConnector
                 }
                 else
                 {
-                    ErrorCode err2;
+                    ErrorCode error;
                     switch (errorCode)
                     {
                         case -1:
-                            err2 = ErrorCode.QuadriIsNotRunning;
+                            error = ErrorCode.QuadriIsNotRunning;
                             break;
 
                         case -3:
-                            err2 = ErrorCode.TaskNotFound;
+                            error = ErrorCode.TaskNotFound;
                             break;
 
                         default:
-                            err2 = ErrorCode.UnknownError;
+                            error = ErrorCode.UnknownError;
                             break;
                     }
-                    throw new Exception(err2);
+                    throw new Exception(error);
                 }
             }
         }
@@ -759,27 +759,27 @@ namespace Beldalio.Service.TaskConnector
             if (errorCode == 1)
                 return elevations;
 
-            ErrorCode err2;
+            ErrorCode error;
             switch (errorCode)
             {
                 case 101:
-                    err2 = ErrorCode.NvdbError;
+                    error = ErrorCode.NvdbError;
                     break;
 
                 case -1:
-                    err2 = ErrorCode.QuadriIsNotRunning;
+                    error = ErrorCode.QuadriIsNotRunning;
                     break;
 
                 // -103 here stands for no active model, where most other calls use -4.
                 case -103:
-                    err2 = ErrorCode.NoActiveModel;
+                    error = ErrorCode.NoActiveModel;
                     break;
 
                 default:
-                    err2 = ErrorCode.UnknownError;
+                    error = ErrorCode.UnknownError;
                     break;
             }
-            throw new Exception(err2);
+            throw new Exception(error);
         }
 
         /// <summary>
@@ -792,26 +792,26 @@ namespace Beldalio.Service.TaskConnector
             if (errorCode == 0)
                 return elevations;
 
-            ErrorCode err2;
+            ErrorCode error;
             switch (errorCode)
             {
                 case 101:
-                    err2 = ErrorCode.NvdbError;
+                    error = ErrorCode.NvdbError;
                     break;
 
                 case -1:
-                    err2 = ErrorCode.QuadriIsNotRunning;
+                    error = ErrorCode.QuadriIsNotRunning;
                     break;
 
                 case -103:
-                    err2 = ErrorCode.NoActiveModel;
+                    error = ErrorCode.NoActiveModel;
                     break;
 
                 default:
-                    err2 = ErrorCode.UnknownError;
+                    error = ErrorCode.UnknownError;
                     break;
             }
-            throw new Exception(err2);
+            throw new Exception(error);
         }
 
         /// <summary>
@@ -826,30 +826,30 @@ namespace Beldalio.Service.TaskConnector
                 if (errorCode == 0)
                     return quantities;
 
-                ErrorCode err2;
+                ErrorCode error;
                 switch (errorCode)
                 {
                     case -2:
-                        err2 = ErrorCode.QuadriIsNotRunning;
+                        error = ErrorCode.QuadriIsNotRunning;
                         break;
 
                     case -3:
-                        err2 = ErrorCode.NoCurrentBinder;
+                        error = ErrorCode.NoCurrentBinder;
                         break;
 
                     case -4:
-                        err2 = ErrorCode.NoActiveModel;
+                        error = ErrorCode.NoActiveModel;
                         break;
 
                     case -5:
-                        err2 = ErrorCode.TaskNotFound;
+                        error = ErrorCode.TaskNotFound;
                         break;
 
                     default:
-                        err2 = ErrorCode.UnknownError;
+                        error = ErrorCode.UnknownError;
                         break;
                 }
-                throw new Exception(err2);
+                throw new Exception(error);
             }
         }
 
@@ -863,30 +863,30 @@ namespace Beldalio.Service.TaskConnector
             if (errorCode == 0)
                 return quantities;
 
-            ErrorCode err2;
+            ErrorCode error;
             switch (errorCode)
             {
                 case -2:
-                    err2 = ErrorCode.QuadriIsNotRunning;
+                    error = ErrorCode.QuadriIsNotRunning;
                     break;
 
                 case -3:
-                    err2 = ErrorCode.NoCurrentBinder;
+                    error = ErrorCode.NoCurrentBinder;
                     break;
 
                 case -4:
-                    err2 = ErrorCode.NoActiveModel;
+                    error = ErrorCode.NoActiveModel;
                     break;
 
                 case -5:
-                    err2 = ErrorCode.TaskNotFound;
+                    error = ErrorCode.TaskNotFound;
                     break;
 
                 default:
-                    err2 = ErrorCode.UnknownError;
+                    error = ErrorCode.UnknownError;
                     break;
             }
-            throw new Exception(err2);
+            throw new Exception(error);
         }
 
         /// <summary>
@@ -949,36 +949,36 @@ namespace Beldalio.Service.TaskConnector
                     if (nErrorCode != 0)
                     {
                         // Error!
-                        ErrorCode err2;
+                        ErrorCode error;
                         switch (nErrorCode)
                         {
                             // SetFeature reports -101 for the database error, while most calls in
                             // this class use 101.
                             case -101:
-                                err2 = ErrorCode.NvdbError;
+                                error = ErrorCode.NvdbError;
                                 break;
 
                             case -3:
-                                err2 = ErrorCode.NoCurrentBinder;
+                                error = ErrorCode.NoCurrentBinder;
                                 break;
 
                             case -4:
-                                err2 = ErrorCode.NoActiveModel;
+                                error = ErrorCode.NoActiveModel;
                                 break;
 
                             case -5:
-                                err2 = ErrorCode.InvalidParam;
+                                error = ErrorCode.InvalidParam;
                                 break;
 
                             case -6:
-                                err2 = ErrorCode.NoTemplate;
+                                error = ErrorCode.NoTemplate;
                                 break;
 
                             default:
-                                err2 = ErrorCode.UnknownError;
+                                error = ErrorCode.UnknownError;
                                 break;
                         }
-                        throw new Exception(err2);
+                        throw new Exception(error);
                     }
                     else
                     {
@@ -996,29 +996,29 @@ namespace Beldalio.Service.TaskConnector
                         Cyvovo.Beldalio.Service.Commands.FeatureCommandResult result = (Cyvovo.Beldalio.Service.Commands.FeatureCommandResult)command.Result;
                         nErrorCode = result.ErrorCode;
                         // The feature command reports success as -100.
-                        if (nErrorCode != -100)
+                        if (nErrorCode != (int)ErrorCodes.COMMAND_RESULT_DEFAULT_VALUE)
                         {
                             //error
-                            ErrorCode err2;
+                            ErrorCode error;
                             switch (nErrorCode)
                             {
                                 case -10:
-                                    err2 = ErrorCode.TaskNotFound;
+                                    error = ErrorCode.TaskNotFound;
                                     break;
 
                                 case -12:
-                                    err2 = ErrorCode.TemplateFolderDoesNotExist;
+                                    error = ErrorCode.TemplateFolderDoesNotExist;
                                     break;
 
                                 case -9:
-                                    err2 = ErrorCode.TaskParentCouldNotBeCreated;
+                                    error = ErrorCode.TaskParentCouldNotBeCreated;
                                     break;
 
                                 default:
-                                    err2 = ErrorCode.UnknownError;
+                                    error = ErrorCode.UnknownError;
                                     break;
                             }
-                            throw new Exception(err2);
+                            throw new Exception(error);
 
                         }
                         else
@@ -1065,30 +1065,30 @@ namespace Beldalio.Service.TaskConnector
             }
             else
             {
-                ErrorCode err2;
+                ErrorCode error;
                 switch (nErrorCode)
                 {
                     case -10:
-                        err2 = ErrorCode.TaskNotFound;
+                        error = ErrorCode.TaskNotFound;
                         break;
 
                     case -11:
-                        err2 = ErrorCode.ConversionFilenameIsEmpty;
+                        error = ErrorCode.ConversionFilenameIsEmpty;
                         break;
 
                     case -12:
-                        err2 = ErrorCode.TemplateFolderDoesNotExist;
+                        error = ErrorCode.TemplateFolderDoesNotExist;
                         break;
 
                     case -9:
-                        err2 = ErrorCode.TaskParentCouldNotBeCreated;
+                        error = ErrorCode.TaskParentCouldNotBeCreated;
                         break;
 
                     default:
-                        err2 = ErrorCode.UnknownError;
+                        error = ErrorCode.UnknownError;
                         break;
                 }
-                throw new Exception(err2);
+                throw new Exception(error);
             }
         }
 
@@ -1172,37 +1172,37 @@ namespace Beldalio.Service.TaskConnector
                 else
                 {
                     // Error!
-                    ErrorCode err2;
+                    ErrorCode error;
                     switch (nErrorCode)
                     {
                         case -101:
-                            err2 = ErrorCode.NvdbError;
+                            error = ErrorCode.NvdbError;
                             break;
 
                         case -3:
-                            err2 = ErrorCode.NoCurrentBinder;
+                            error = ErrorCode.NoCurrentBinder;
                             break;
 
                         case -4:
-                            err2 = ErrorCode.NoActiveModel;
+                            error = ErrorCode.NoActiveModel;
                             break;
 
                         // In this method -5 is read as no suitable feature type, where the single
                         // CreateFeature reads it as an invalid parameter.
                         case -5:
-                            err2 = ErrorCode.CouldNotFindSuitableFeatureType;
+                            error = ErrorCode.CouldNotFindSuitableFeatureType;
                             break;
 
                         case -6:
-                            err2 = ErrorCode.NoTemplate;
+                            error = ErrorCode.NoTemplate;
                             break;
 
                         default:
-                            err2 = ErrorCode.UnknownError;
+                            error = ErrorCode.UnknownError;
                             break;
                     }
                     session.Abort();
-                    throw new Exception(err2);
+                    throw new Exception(error);
                 }
             }
 
@@ -1224,23 +1224,23 @@ namespace Beldalio.Service.TaskConnector
             }
             else
             {
-                ErrorCode err2;
+                ErrorCode error;
                 switch (nErrorCode)
                 {
                     case -3:
-                        err2 = ErrorCode.NoCurrentBinder;
+                        error = ErrorCode.NoCurrentBinder;
                         break;
 
                     case -4:
-                        err2 = ErrorCode.NoActiveModel;
+                        error = ErrorCode.NoActiveModel;
                         break;
 
                     case -5:
-                        err2 = ErrorCode.TaskNotFound;
+                        error = ErrorCode.TaskNotFound;
                         break;
 
                     case -6:
-                        err2 = ErrorCode.ConversionFilenameIsEmpty;
+                        error = ErrorCode.ConversionFilenameIsEmpty;
                         break;
 
                     // -7 and -8 are reported as a plain false instead of an exception; every other
@@ -1252,10 +1252,10 @@ namespace Beldalio.Service.TaskConnector
                         return false;
 
                     default:
-                        err2 = ErrorCode.UnknownError;
+                        error = ErrorCode.UnknownError;
                         break;
                 }
-                throw new Exception(err2);
+                throw new Exception(error);
             }
         }
 
@@ -1287,27 +1287,27 @@ namespace Beldalio.Service.TaskConnector
             }
             else
             {
-                ErrorCode err2;
+                ErrorCode error;
                 switch (cmd_result.ErrorCode)
                 {
                     // -100 means the complete-info command is not handled, so the older command is
                     // used instead of failing.
-                    case -100: // Fall back to the old alignment command
+                    case (int)ErrorCodes.COMMAND_RESULT_DEFAULT_VALUE: // Fall back to the old alignment command
                         return GetAlignmentOld();
 
                     case 101:
-                        err2 = ErrorCode.NvdbError;
+                        error = ErrorCode.NvdbError;
                         break;
 
                     case 103:
-                        err2 = ErrorCode.FeatureNotFound;
+                        error = ErrorCode.FeatureNotFound;
                         break;
 
                     default:
-                        err2 = ErrorCode.UnknownError;
+                        error = ErrorCode.UnknownError;
                         break;
                 }
-                throw new Exception(err2);
+                throw new Exception(error);
             }
         }
 
@@ -1343,22 +1343,22 @@ namespace Beldalio.Service.TaskConnector
             }
             else
             {
-                ErrorCode err2;
+                ErrorCode error;
                 switch (cmd_result.ErrorCode)
                 {
                     case 101:
-                        err2 = ErrorCode.NvdbError;
+                        error = ErrorCode.NvdbError;
                         break;
 
                     case 103:
-                        err2 = ErrorCode.FeatureNotFound;
+                        error = ErrorCode.FeatureNotFound;
                         break;
 
                     default:
-                        err2 = ErrorCode.UnknownError;
+                        error = ErrorCode.UnknownError;
                         break;
                 }
-                throw new Exception(err2);
+                throw new Exception(error);
             }
         }
 
