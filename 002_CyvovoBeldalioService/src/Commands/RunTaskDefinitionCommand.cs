@@ -13,7 +13,7 @@ namespace Cyvovo.Beldalio.Service.Commands
         public RunTaskDefinitionCommand()
         {
             // The verb defaults to 0 when none is set.
-            this.TaskPerformerVerb = (int)0;
+            this.TaskPerformerVerb = 0;
         }
 
         public override void Encode(BinaryStream stream)

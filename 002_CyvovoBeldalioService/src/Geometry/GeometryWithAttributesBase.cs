@@ -23,7 +23,7 @@ namespace Cyvovo.Beldalio.Service.Geometry
         public virtual void Encode(BinaryStream stream)
         {
             //write the type info
-            stream.Write(((uint)GeometryType));
+            stream.Write((uint)GeometryType);
 
             //write the number of attributes in this geometry
             stream.Write(Attributes.Count);

@@ -381,9 +381,9 @@ namespace Cyvovo.Beldalio.Service.Streaming
         /// </summary>
         public BinaryStream Read(out IntPtr ptr)
         {
-            long pint;
-            Read(out pint);
-            ptr = new IntPtr(pint);
+            long value;
+            Read(out value);
+            ptr = new IntPtr(value);
             return this;
         }
 
