@@ -98,8 +98,7 @@ namespace Beldalio.Service.TaskConnector {
         /// <exception cref="Exception"></exception>
         public static Task GetTaskWithObjectIdAsResult(int featureId, DCM_NDAPI.TaskCategories category) {
             TaskType taskType = GetTaskTypeWithObjectIdAsResult(featureId, category);
-            Task taskObject = new Task(taskType);
-            return taskObject;
+            return new Task(taskType);
         }
 
         internal static TaskType GetTaskTypeWithObjectIdAsResult(int featureId, DCM_NDAPI.TaskCategories category) {
