@@ -181,8 +181,7 @@ namespace Cyvovo.Beldalio.Service.Geometry
 
 		public static int SizeOf(ExtrusionInfo val)
 		{
-		    int size = 44;
-		    return size;           
+		    return 44;
 		}
 	}
 
