@@ -107,9 +107,9 @@ namespace Cyvovo.Beldalio.Service.Commands
             VerticalElements.Clear();
             for(int i=0; i < count2; ++i)
             {
-                VerticalAlignmentPIElement vae = new VerticalAlignmentPIElement();
-                vae.Decode(stream);
-                VerticalElements.Add(vae);
+                VerticalAlignmentPIElement vapie = new VerticalAlignmentPIElement();
+                vapie.Decode(stream);
+                VerticalElements.Add(vapie);
             }
             stream.Read(out m_iAlignmentType);
 
