@@ -1103,17 +1103,16 @@ namespace Beldalio.Service.TaskConnector
                 throw new Exception(ErrorCode.InvalidSession);
             }
 
-            Guid tempExternalId = System.Guid.NewGuid();
             // The out value is assigned before SetFeature, so it is set even when the call fails
             // and throws.
-            externalId = tempExternalId;
+            externalId = System.Guid.NewGuid();
 
             List<KeyValuePair<string, string>> attributes = feature.Attributes;
-            int nErrorCode = DCM_NDAPI.Instance.SetFeature(GUID, session.TempDbGuid, ref attributes, feature.Geometry, tempExternalId.ToString());
+            int nErrorCode = DCM_NDAPI.Instance.SetFeature(GUID, session.TempDbGuid, ref attributes, feature.Geometry, externalId.ToString());
 
             if (nErrorCode == 0)
             {
-                session.FeatureList.Add(tempExternalId.ToString(), feature);
+                session.FeatureList.Add(externalId.ToString(), feature);
             }
             else
             {
