@@ -362,7 +362,7 @@ namespace Beldalio.Service.TaskConnector
 
             // Accepted types become the subclass for this category; any other category falls back
             // to a plain Task.
-            switch ((DCM_NDAPI.TaskCategories)category)
+            switch (category)
             {
                 case DCM_NDAPI.TaskCategories.Collection:
                     return new CollectionTask(childType);
