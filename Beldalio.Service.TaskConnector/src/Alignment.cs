@@ -258,7 +258,7 @@ namespace Beldalio.Service.TaskConnector
             double denominator = endStation - startStation;
             // Example: start 100, end 300, station 250 gives (250 - 100) / 200 = 0.75; station 400
             // gives 1.5, clamped to 1.0.
-            return Math.Abs(denominator) < 1e-12 ? 0.0 : NomalisePosition((station - startStation) / denominator);
+            return Math.Abs(denominator) < 1e-12 ? 0.0 : NormalisePosition((station - startStation) / denominator);
         }
 
         /// <summary>
@@ -282,7 +282,7 @@ namespace Beldalio.Service.TaskConnector
             return Math.Abs((startStation - endStation)) < 1e-12 ? 0.0 : (startStation + position * (endStation - startStation));
         }
 
-        private static double NomalisePosition(double position)
+        private static double NormalisePosition(double position)
         {
             // Clamps the ratio into [0.0, 1.0] so stations before the start or past the end map to
             // the ends of the alignment.
