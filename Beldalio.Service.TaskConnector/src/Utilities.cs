@@ -352,20 +352,20 @@ namespace Beldalio.Service.TaskConnector
         /// </summary>
         public static List<KeyValuePair<Task, FeatureSet>> GetFeaturesByTasks(List<Task> selectedTasks, FeatureSet queryResult)
         {
-            var tasksWithFeaures = new List<KeyValuePair<Task, FeatureSet>>();
+            var tasksWithFeatures = new List<KeyValuePair<Task, FeatureSet>>();
 
             if (selectedTasks.Count == 0)
-                return tasksWithFeaures;
+                return tasksWithFeatures;
 
             FeatureComparer comparer = new FeatureComparer();
 
             foreach (var task in selectedTasks)
             {
                 var filteredFeatures = GetFeaturesInQueryResultForTask(queryResult, task, comparer);
-                tasksWithFeaures.Add(new KeyValuePair<Task, FeatureSet>(task, filteredFeatures));
+                tasksWithFeatures.Add(new KeyValuePair<Task, FeatureSet>(task, filteredFeatures));
             }
 
-            return tasksWithFeaures;
+            return tasksWithFeatures;
         }
         /// <summary>
         /// Public entry with task first. It builds a fresh comparer per call, while
